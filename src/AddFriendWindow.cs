@@ -28,7 +28,7 @@ public class AddFriendWindow : UIWindowBase
     {
         // Requests 15 friends from page 0. The result comes back later through ShareSDKController
         // and is expected to raise UpdateAddFriendCharacter.
-        if(NetworkManager.Instance.networkState == NetworkState.Connected)
+        if(NetworkManager.Instance.networkState == NetworkState.ConnectSucess)
             ShareSDKController.Instance.GetFriendList(15, 0);
     }
     

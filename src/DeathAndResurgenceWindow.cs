@@ -227,7 +227,7 @@ public class DeathAndResurgenceWindow : UIWindowBase
                 GameLogicManager.instance.backMainMenu();
 
                 //如果当前游戏模式为关卡，弹出关卡选择界面
-                if (GameData.levelMapType == LevelMapType.MapType)
+                if (GameData.levelMapType == LevelMapType.TraditionalForest)
                 {
                     UIManager.Instance.OpenWindow<GameLevelChooseWindow>();
                 }

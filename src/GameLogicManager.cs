@@ -365,7 +365,7 @@ public class GameLogicManager : MonoBehaviour {
                     MonoSingleton<StaminaChangeController>.Instance.SetStaminaNum(UserData.Stamina + 1);
 
                     SetTimeout.add(1.0f, () => {
-                        if (GameData.levelMapType == LevelMapType.NormalType) {
+                        if (GameData.levelMapType == LevelMapType.TraditionalForest) {
                             UIManager.Instance.OpenWindow<LevelPassWindow>();
                         } else if (GameData.levelMapType == LevelMapType.HallowmasType) {
                             UIManager.Instance.OpenWindow<HallowmasLevelPassWindow>();

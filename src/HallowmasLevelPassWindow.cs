@@ -91,7 +91,7 @@ public class HallowmasLevelPassWindow : UIWindowBase
         TouchControllUIWindow touchControllUIWindow = UIManager.Instance.GetUIWindowInCache<TouchControllUIWindow>();
         if (touchControllUIWindow != null)
         {
-            touchControllUIWindow.Anrecord(ControllType.Unenable);
+            touchControllUIWindow.Anrecord(2);
         }
 
         DCEvent.onEvent(GameData.levelMapModelInfo.mapID.ToString() + " 通过时获得的水晶数量" + levalData.getStarNum.ToString());

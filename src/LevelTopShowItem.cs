@@ -106,7 +106,7 @@ public class LevelTopShowItem : MonoBehaviour
     {
         // Requires level n_nowDiff * 5 - 2 to be passed. For example, difficulty 4 checks index
         // 18. n_nowDiff stays 0 until ShowLevelDifficult finds a matching config.
-        if (n_nowDiff > 0 && UserData.playerLevelData.playerlevelMes[GALMETOR.LevelMapType.TraditionalForest][n_nowDiff * 5 - 2].isPass)
+        if (n_nowDiff > 0 && UserData.playerLevelData.playerlevelMes[LevelMapType.TraditionalForest][n_nowDiff * 5 - 2].isPass)
         {
             Dialog.Open(this, s_diffInfo);
         }
@@ -118,7 +118,7 @@ public class LevelTopShowItem : MonoBehaviour
     /// </summary>
     public void Deblock()
     {
-        if (n_nowDiff > 0 && UserData.playerLevelData.playerlevelMes[GALMETOR.LevelMapType.TraditionalForest][n_nowDiff * 5 - 2].isPass)
+        if (n_nowDiff > 0 && UserData.playerLevelData.playerlevelMes[LevelMapType.TraditionalForest][n_nowDiff * 5 - 2].isPass)
         {
             PlayerPrefs.SetInt("DiffDeblocking", n_toDiff);
             LockFX.GetComponentInChildren<ParticleSystem>().startLifetime = 0;

@@ -131,7 +131,7 @@ public class SDKManager : MonoBehaviour
     /// Sends one analytics event through SingleSDK; does nothing before InitSingleSDKForNet has
     /// run.
     /// </summary>
-    public void LogEvent(string EventName, string EventMessage)
+    public void LogEvent(string EventName, string EventMessage = "")
     {
         try
         {

@@ -134,7 +134,7 @@ public class ShareSDKController : MonoBehaviour  {
     public void ShareGame()
     {
         // Stricter than Authorize: any state other than Connected blocks sharing.
-        if(NetworkManager.Instance.networkState != NetworkState.Connected)
+        if(NetworkManager.Instance.networkState != NetworkState.ConnectSucess)
         {
             GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "plaeaseConnectToServer");
             return;

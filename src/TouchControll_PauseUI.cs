@@ -151,7 +151,7 @@ public class TouchControll_PauseUI : MonoBehaviour
                 else if (tempModel == GameModel.missionModel || tempModel == GameModel.playRecord_mission)
                 {
                     GameData.isCheckHeightResult = true;
-                    if (GameData.levelMapType == LevelType.levelMap)
+                    if (GameData.levelMapType == LevelMapType.TraditionalForest)
                     {
                         UIManager.Instance.OpenWindow<GameLevelChooseWindow>();
                     }

@@ -1,0 +1,5 @@
+/// <summary>
+/// Receives the diamond rewards pushed by the server.
+/// </summary>
+public class DiamondRewardsReceiveNet : NetWorkSendReceiveBase {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Asks the player to rate the game.
+/// </summary>
+public class EvaluateDialogWindow : UIWindowBase {
+}

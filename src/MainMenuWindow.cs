@@ -1,0 +1,5 @@
+/// <summary>
+/// Main menu of the endless mode.
+/// </summary>
+public class MainMenuWindow : UIWindowBase {
+}

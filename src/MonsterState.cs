@@ -1,0 +1,10 @@
+/// <summary>
+/// State of the chasing monster.
+/// </summary>
+public enum MonsterState {
+    ready,
+    countDown,
+    Normal,
+    BeforeMadRun,
+    MadRun,
+}

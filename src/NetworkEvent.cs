@@ -1,0 +1,6 @@
+/// <summary>
+/// Ids of the network events sent through GlobalEvent.
+/// </summary>
+public enum NetworkEvent {
+    ConnectSuccess,
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Waits for a versus opponent.
+/// </summary>
+public class PVPMatchWindow : UIWindowBase {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Result of a versus run.
+/// </summary>
+public class PVPSettleAccountsWindow : UIWindowBase {
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Path shape of AnimSystem.BezierMove.
+/// </summary>
+public enum PathType {
+    Bezier3,
+}

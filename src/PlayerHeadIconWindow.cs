@@ -1,0 +1,5 @@
+/// <summary>
+/// Choice of the head icon.
+/// </summary>
+public class PlayerHeadIconWindow : UIWindowBase {
+}

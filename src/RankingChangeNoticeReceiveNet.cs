@@ -1,0 +1,5 @@
+/// <summary>
+/// Receives the ranking changes pushed by the server.
+/// </summary>
+public class RankingChangeNoticeReceiveNet : NetWorkSendReceiveBase {
+}

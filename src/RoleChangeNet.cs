@@ -1,0 +1,7 @@
+/// <summary>
+/// The player's characters.
+/// </summary>
+public class RoleChangeNet : NetWorkSendReceiveBase {
+    public void GetUnlockRoleInfo() {
+    }
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Choice of the character.
+/// </summary>
+public class RoleChangeWindow : UIWindowBase {
+}

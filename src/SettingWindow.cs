@@ -1,0 +1,5 @@
+/// <summary>
+/// Settings of sound, language and controls.
+/// </summary>
+public class SettingWindow : UIWindowBase {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Result of an endless run.
+/// </summary>
+public class SettleAccountsWindow : UIWindowBase {
+}

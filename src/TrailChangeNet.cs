@@ -1,0 +1,7 @@
+/// <summary>
+/// The player's trail effects.
+/// </summary>
+public class TrailChangeNet : NetWorkSendReceiveBase {
+    public void GetUnlockRoleInfo() {
+    }
+}

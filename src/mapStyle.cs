@@ -1,0 +1,6 @@
+/// <summary>
+/// Background style of a map.
+/// </summary>
+public enum mapStyle {
+    None,
+}
