@@ -1,10 +1,8 @@
 /// <summary>
-/// Keeps the animations started on scene objects.
+/// Stops the animations under way when a run starts or ends.
 /// </summary>
 public static class AnimPlayObjectController {
-    /// <summary>
-    /// Stops every running animation.
-    /// </summary>
     public static void KillAll() {
+        AnimSystem.StopAll();
     }
 }

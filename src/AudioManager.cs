@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the music and the sound effects, found by name.
+/// Plays the music and the sound effects by name, from Resources/Sounds.
 /// </summary>
 public class AudioManager : MonoBehaviour {
     static AudioManager instance = null;
@@ -16,15 +16,27 @@ public class AudioManager : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// Replaces the music that plays.
-    /// </summary>
+    AudioSource music;
+    AudioSource sfx;
+
+    void Awake() {
+        music = gameObject.AddComponent<AudioSource>();
+        sfx = gameObject.AddComponent<AudioSource>();
+    }
+
     public void PlayMusic(string musicName, bool isLoop, bool isFade = false) {
+        Debug.Log("[Audio] music " + musicName);
+        music.clip = Resources.Load<AudioClip>("Sounds/" + musicName);
+        music.loop = isLoop;
+        music.Play();
     }
 
     public void PlaySFX(string sfxName) {
+        PlaySFX(sfxName, 0, 1, false);
     }
 
     public void PlaySFX(string sfxName, float delay, float volume, bool isLoop) {
+        Debug.Log("[Audio] sfx " + sfxName);
+        sfx.PlayOneShot(Resources.Load<AudioClip>("Sounds/" + sfxName), volume);
     }
 }

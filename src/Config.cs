@@ -1,7 +1,4 @@
-/// <summary>
-/// Names of the map setting files.
-/// </summary>
 public static class Config {
-    public static string mapSettingJsonFileName;        // endless maps
-    public static string mapLevelSettingJsonFileName;   // level maps
+    public static string mapSettingJsonFileName = "MapSettingData";        // endless maps
+    public static string mapLevelSettingJsonFileName = "MapLevelSettingData";   // level maps
 }

@@ -1,7 +1,8 @@
 /// <summary>
-/// Shop of diamond packs.
+/// The diamond store.
 /// </summary>
 public class DiamondStoreWindow : UIWindowBase {
     public static void OpenDiamondStore() {
+        UIManager.Instance.OpenWindow<DiamondStoreWindow>();
     }
 }

@@ -36,12 +36,11 @@ public class GameLevelChoose_Dialog : MonoBehaviour
 		// 钻石足够开启关卡
 		if (UserData.DiamondNumber >= costDiamontNum)
 		{
-			// 扣除钻石
-			GameLogicManager.instance.UnlockLevelUseDiamond(clickItem.levelData.levelID,costDiamontNum);
-
 			LevelData unLockLevel = UserData.playerLevelData.UnlockNextLevelUseDiamond(LevelMapType.TraditionalForest, costDiamontNum);
 			if(unLockLevel!=null)
 			{
+				// 解锁成功后才扣除钻石
+				GameLogicManager.instance.UnlockLevelUseDiamond(clickItem.levelData.levelID,costDiamontNum);
 				UserData.playerLevelData.SavePlayerLevelDataToLocal();
 				clickItem.Initialize(unLockLevel);
 				clickItem.ShowNewUnlock(0.5f);

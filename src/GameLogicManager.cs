@@ -402,13 +402,8 @@ public class GameLogicManager : MonoBehaviour {
             UIManager.Instance.OpenWindow<DeathAndResurgenceWindow>();
             Player.setDie();
         });
-        // The death window is opened here as well as in the slide callback above, so it opens
-        // right away and again a second later.
         GameData.isCheckHeightResult = true;
         GameData.isTimeOut = true;
-
-        UIManager.Instance.HideWindow(typeof(TouchControllUIWindow).Name);
-        UIManager.Instance.OpenWindow<DeathAndResurgenceWindow>();
     }
 
     public int GetStarNumber(float value) {
@@ -535,9 +530,7 @@ public class GameLogicManager : MonoBehaviour {
     }
 
     public void calcDistance() {
-        // The test reads the local x but stores the world x. The two only match when the player's
-        // parent sits at the origin.
-        if (Player.transform.localPosition.x > currentPlayerPos) {
+        if (Player.transform.position.x > currentPlayerPos) {
             currentPlayerPos = Player.transform.position.x;
             // Distance is world x divided by 10. For example, x = 12345 gives 1234.
             GameData.MaxDistance = (int)(currentPlayerPos / 10);

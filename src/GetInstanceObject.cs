@@ -1,24 +1,38 @@
 using UnityEngine;
 
 /// <summary>
-/// Creates scene objects from the prefabs in the resources.
+/// Named prefabs under Resources/Prefabs and their instances.
 /// </summary>
 public static class GetInstanceObject {
-    /// <summary>
-    /// A new object made from the prefab named prefabName.
-    /// </summary>
     public static GameObject GetInstance(string prefabName) {
-        return null;
+        GameObject prefab = GetPrefab(prefabName);
+        if (prefab == null) {
+            return null;
+        }
+        GameObject obj = Object.Instantiate(prefab);
+        obj.name = prefabName;
+        return obj;
     }
 
     /// <summary>
-    /// A new object made from the prefab named prefabName, put under parent.
+    /// An instance placed under the parent at its origin.
     /// </summary>
     public static GameObject GetInstance(GameObject parent, string prefabName) {
-        return null;
+        GameObject prefab = GetPrefab(prefabName);
+        if (prefab == null) {
+            return null;
+        }
+        GameObject obj = Object.Instantiate(prefab, parent.transform);
+        obj.name = prefabName;
+        obj.transform.localPosition = Vector3.zero;
+        return obj;
     }
 
     public static GameObject GetPrefab(string prefabName) {
-        return null;
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + prefabName);
+        if (prefab == null) {
+            Debug.LogError("No prefab: " + prefabName);
+        }
+        return prefab;
     }
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Effect played when the first window shows after start.
+/// The way into the game: the screen comes out of black.
 /// </summary>
 public class GoIntoUIEffectShow {
     static GoIntoUIEffectShow instance = null;
@@ -14,5 +14,7 @@ public class GoIntoUIEffectShow {
     }
 
     public void Initialize() {
+        CameraFade.Instance.alpha = 1;
+        CameraFade.Instance.FadeOut(0.5f, null);
     }
 }

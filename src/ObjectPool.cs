@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Reuses scene objects by name instead of destroying them.
+/// Keeps objects that are no longer shown, by name, to hand them out again instead of making new
+/// ones.
 /// </summary>
 public class ObjectPool : MonoBehaviour {
     static ObjectPool s_instance = null;
@@ -16,29 +18,72 @@ public class ObjectPool : MonoBehaviour {
         }
     }
 
+    Dictionary<string, List<GameObject>> pool = new Dictionary<string, List<GameObject>>();
+
     /// <summary>
-    /// A pooled object named name, else a copy of prefab (null if prefab is null).
+    /// A kept object of that name, made active; else a new one from the prefab; null when neither.
     /// </summary>
     public GameObject getInstance(string name, GameObject prefab) {
-        return null;
+        List<GameObject> list;
+        if (pool.TryGetValue(name, out list)) {
+            while (list.Count > 0) {
+                GameObject obj = list[list.Count - 1];
+                list.RemoveAt(list.Count - 1);
+                if (obj != null) {
+                    obj.transform.SetParent(null);
+                    obj.SetActive(true);
+                    return obj;
+                }
+            }
+        }
+        if (prefab == null) {
+            return null;
+        }
+        GameObject created = Instantiate(prefab);
+        created.name = name;
+        created.SetActive(true);
+        return created;
     }
 
-    /// <summary>
-    /// A pooled object named name, else one loaded from the resources, put under parent.
-    /// </summary>
     public GameObject CreateInstance(GameObject parent, string name) {
-        return null;
+        GameObject obj = getInstance(name, GetInstanceObject.GetPrefab(name));
+        if (obj != null && parent != null) {
+            obj.transform.SetParent(parent.transform);
+        }
+        return obj;
     }
 
-    /// <summary>
-    /// Hides the object and keeps it for reuse.
-    /// </summary>
     public void destroy_usePool(GameObject obj) {
+        if (obj == null) {
+            return;
+        }
+        obj.SetActive(false);
+        obj.transform.SetParent(transform);
+        List<GameObject> list;
+        if (!pool.TryGetValue(obj.name, out list)) {
+            list = new List<GameObject>();
+            pool[obj.name] = list;
+        }
+        if (!list.Contains(obj)) {
+            list.Add(obj);
+        }
     }
 
     /// <summary>
-    /// Plays the effect named fxName under parent at pos for time seconds.
+    /// Shows an effect at the position (local to the parent when isLocal) for the given seconds.
     /// </summary>
     public void AddFX(Transform parent, string fxName, float time, bool isLocal, Vector3 pos) {
+        GameObject fx = CreateInstance(parent != null ? parent.gameObject : null, fxName);
+        if (fx == null) {
+            return;
+        }
+        if (isLocal) {
+            fx.transform.localPosition = pos;
+        } else {
+            fx.transform.position = pos;
+        }
+        TimerCallBackUtility.SetCallOnceTimer(time, () => {
+            destroy_usePool(fx);
+        }).autoDestroyOnFinish = true;
     }
 }

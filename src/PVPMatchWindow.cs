@@ -1,5 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
 /// <summary>
-/// Waits for a versus opponent.
+/// Waits for a versus opponent. The server has no versus match yet, so the start button starts a
+/// versus run at once: the hero races the monster until it catches him.
 /// </summary>
-public class PVPMatchWindow : UIWindowBase {
+public class PVPMatchWindow : UIWindowBase
+{
+    public Text StaminaValue;
+
+    public override void Initialize()
+    {
+        StaminaValue.text = UserData.Stamina.ToString();
+    }
+
+    public void Button_start()
+    {
+        AudioManager.Instance.PlaySFX("button");
+        if (!MonoSingleton<StaminaChangeController>.Instance.HaveStaminaToStartGame())
+        {
+            GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "nosTamina");
+            return;
+        }
+        MainMenuWindow.StartRun(this, GameModel.PVPModel);
+    }
+
+    public override void Button_Exit()
+    {
+        AudioManager.Instance.PlaySFX("button");
+        UIManager.Instance.HideWindow(this, () =>
+        {
+            UIManager.Instance.OpenWindow<ShowPlayModelWindow>();
+        });
+    }
 }

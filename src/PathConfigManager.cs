@@ -1,24 +1,23 @@
 /// <summary>
-/// Paths of the game's data files.
+/// Paths of the map data, map prefabs and the player's saved files.
 /// </summary>
 public static class PathConfigManager {
     public static string GetMapJsonFileResourcePath() {
-        return null;
+        return "Data/Map/EndlessMap";
     }
 
     public static string GetMapSetingJsonFileResourcePath(string fileName) {
-        return null;
+        return "Data/Map/" + fileName;
     }
 
     public static string GetMapBackGroundPrefabsResourcePath() {
-        return null;
+        return "Prefabs/MapBackground";
     }
 
     /// <summary>
-    /// Path under persistentDataPath of a player's level progress file, without the map type
-    /// ending.
+    /// File name, under persistentDataPath, of a player's level results.
     /// </summary>
     public static string GetPlayerMapLevelDataJsonFilePath(string playerName) {
-        return null;
+        return "PlayerLevelData_" + playerName;
     }
 }

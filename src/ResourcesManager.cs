@@ -1,8 +1,9 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Loads the game's resources by path.
+/// Loads assets from the Resources folder; the async form hands the asset over on a later frame.
 /// </summary>
 public class ResourcesManager : MonoBehaviour {
     static ResourcesManager instance = null;
@@ -18,19 +19,33 @@ public class ResourcesManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The text of a saved file, or null if there is none.
+    /// Text of a saved file, or an empty string when there is none yet.
     /// </summary>
     public static string LoadSaveFile(string path) {
-        return null;
+        return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
     }
 
     public ResourceAssetData LoadResourcesData(string path) {
-        return null;
+        ResourceAssetData data = new ResourceAssetData();
+        data.MemoryData = Resources.Load(path);
+        return data;
     }
 
     /// <summary>
-    /// Loads later; callBack gets the loaded asset.
+    /// Loads under way.
     /// </summary>
+    public int LoadingCount { get; private set; }
+
     public void LoadResourcesDataAsync(string path, Action<ResourceAssetData> callBack) {
+        ResourceRequest request = Resources.LoadAsync(path);
+        LoadingCount++;
+        request.completed += (op) => {
+            LoadingCount--;
+            ResourceAssetData data = new ResourceAssetData();
+            data.MemoryData = request.asset;
+            if (callBack != null) {
+                callBack(data);
+            }
+        };
     }
 }

@@ -1,10 +1,16 @@
 /// <summary>
-/// One setting of SettingConfigController.
+/// One setting: a whole number where the value is one, else the text.
 /// </summary>
+[System.Serializable]
 public class SettingConfigData {
     public string key;
+    public string value;
 
     public object GetValue() {
-        return null;
+        int number;
+        if (int.TryParse(value, out number)) {
+            return number;
+        }
+        return value;
     }
 }

@@ -326,7 +326,7 @@ public class ShowPlayModelWindow : UIWindowBase
     {
         if(ADManager.isCooding)
         {
-            playAD_text.text = Utils.GetTimeFormat((int)ADManager.timer.LeftCountTime);
+            playAD_text.text = Utils.GetTimeFormat((int)ADManager.timer.LeftCountTime, "00:00");
         }
         else
         {

@@ -1,13 +1,14 @@
 using System;
+using UnityEngine;
 
-/// <summary>
-/// Creates timers.
-/// </summary>
 public static class TimerCallBackUtility {
     /// <summary>
-    /// A timer that calls callBack once after time seconds.
+    /// Starts a countdown of the given seconds that calls back once.
     /// </summary>
     public static TimerRunStript SetCallOnceTimer(float time, Action callBack) {
-        return null;
+        GameObject obj = new GameObject("Timer");
+        TimerRunStript timer = obj.AddComponent<TimerRunStript>();
+        timer.Initialize(time, callBack);
+        return timer;
     }
 }

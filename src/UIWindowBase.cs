@@ -1,51 +1,48 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of every window that UIManager opens. A window prefab is named after its class;
-/// windowRoot is the object that holds the window's content.
+/// A window shown by UIManager from the prefab named after its type. OnAwake runs once when the
+/// window is first made; each open runs Initialize, OnShowWindow, the opener's callback and, once
+/// shown, OnShowWindowEnd; OnUpdate runs every frame while it is shown; hiding runs OnHideWindow.
 /// </summary>
 public class UIWindowBase : MonoBehaviour {
     public GameObject windowRoot;
 
-    /// <summary>
-    /// Called on every open, before OnShowWindow.
-    /// </summary>
     public virtual void Initialize() {
     }
 
-    /// <summary>
-    /// Called once, when the window is first loaded.
-    /// </summary>
     protected virtual void OnAwake() {
     }
 
     protected virtual void OnShowWindow() {
     }
 
-    /// <summary>
-    /// Called when the show animation has ended.
-    /// </summary>
     protected virtual void OnShowWindowEnd() {
     }
 
     protected virtual void OnHideWindow() {
     }
 
-    /// <summary>
-    /// Called every frame while the window is shown.
-    /// </summary>
     protected virtual void OnUpdate() {
     }
 
     /// <summary>
-    /// Back key / close button of the window.
+    /// The back key: hides the window.
     /// </summary>
     public virtual void Button_Exit() {
+        UIManager.Instance.HideWindow(this);
     }
 
     /// <summary>
-    /// Puts the window above all other shown windows.
+    /// Puts the window above the others.
     /// </summary>
     public void ShowInTop() {
+        transform.SetAsLastSibling();
     }
+
+    internal void CallAwake() { OnAwake(); }
+    internal void CallShow() { OnShowWindow(); }
+    internal void CallShowEnd() { OnShowWindowEnd(); }
+    internal void CallHide() { OnHideWindow(); }
+    internal void CallUpdate() { OnUpdate(); }
 }

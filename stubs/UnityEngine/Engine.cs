@@ -67,9 +67,26 @@ namespace UnityEngine.StandIn
             return string.Join("/", parts);
         }
 
+        /// <summary>The name shown for an active object: "Name[i]" when active siblings share its name.</summary>
+        public static string ShownName(Transform t)
+        {
+            var siblings = t.m_Parent != null ? t.m_Parent.children : roots.Select(r => r.transform).ToList();
+            var same = siblings.Where(s => s.m_GameObject.m_Name == t.m_GameObject.m_Name && s.m_GameObject.activeInHierarchy).ToList();
+            return same.Count > 1 ? t.m_GameObject.m_Name + "[" + same.IndexOf(t) + "]" : t.m_GameObject.m_Name;
+        }
+
+        static string ShownPath(GameObject go)
+        {
+            var parts = new List<string>();
+            for (Transform t = go.transform; t != null; t = t.m_Parent) parts.Add(ShownName(t));
+            parts.Reverse();
+            return string.Join("/", parts);
+        }
+
         /// <summary>
         /// The active object at this path: the whole path from a scene root, or else the one whose
-        /// path ends with it (the top-most when several do).
+        /// path ends with it (the top-most when several do). "Name[i]" picks among active siblings
+        /// of the same name, as the screen text shows them.
         /// </summary>
         public static GameObject FindByPath(string path)
         {
@@ -78,7 +95,7 @@ namespace UnityEngine.StandIn
             foreach (var go in AllGameObjects())
             {
                 if (!go.activeInHierarchy) continue;
-                string p = PathOf(go);
+                string p = ShownPath(go);
                 if (p == path) return go;
                 if (suffix == null && p.EndsWith("/" + path)) suffix = go;
             }

@@ -174,7 +174,8 @@ namespace UnityEngine.StandIn
     /// Builds a prefab asset from its JSON description: {"n": name, "a": active, "ui": true for a
     /// RectTransform, "tag", "layer", "p"/"r"/"s": local position, Euler rotation and scale, "c":
     /// components ({"$": type, field or property: value}), "ch": children}. A value for an object
-    /// reference is the path of an object in the prefab ("" is its root) or "res:path" for another
+    /// reference is the path of an object in the prefab ("" is its root, "./x" is below the component's
+    /// own object) or "res:path" for another
     /// asset; a UnityEvent is a list of "[path:]Method[(argument)]" persistent calls.
     /// </summary>
     internal static class PrefabLoader
@@ -260,7 +261,7 @@ namespace UnityEngine.StandIn
             if (v.ValueKind != JsonValueKind.String) return null;
             string path = v.GetString();
             if (path.StartsWith("res:")) return Resources.Load(path.Substring(4), fieldType == typeof(Object) ? typeof(Object) : fieldType);
-            Transform t = path.Length == 0 ? root : root.Find(path);
+            Transform t = path.StartsWith("./") ? owner.transform.Find(path.Substring(2)) : path.Length == 0 ? root : root.Find(path);
             if (t == null) { Debug.LogError("Prefab " + root.name + ": no object at " + path); return null; }
             if (fieldType == typeof(GameObject) || fieldType == typeof(Object)) return t.m_GameObject;
             return t.m_GameObject.GetComponent(fieldType);

@@ -330,7 +330,7 @@ namespace UnityEngine.StandIn
                 foreach (Transform win in canvas.transform)
                 {
                     if (!win.m_GameObject.activeInHierarchy || win.GetComponent<Canvas>() != null) continue;
-                    sb.Append('[').Append(win.name).Append(']').Append('\n');
+                    sb.Append('[').Append(Engine.ShownName(win)).Append(']').Append('\n');
                     Describe(win, "", sb);
                 }
             return sb.ToString();
@@ -341,7 +341,7 @@ namespace UnityEngine.StandIn
             foreach (Transform ch in t)
             {
                 if (!ch.m_GameObject.activeInHierarchy) continue;
-                string p = path.Length == 0 ? ch.name : path + "/" + ch.name;
+                string p = (path.Length == 0 ? "" : path + "/") + Engine.ShownName(ch);
                 var parts = new List<string>();
                 var button = ch.GetComponent<Button>();
                 if (button != null) parts.Add(button.interactable ? "[button]" : "[button off]");

@@ -1,0 +1,88 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+
+/// <summary>
+/// Plays the game as a player would: the host (and, when asked, the game server stand-in) run as
+/// their own processes; the script is the host's commands; the result is everything it printed.
+/// </summary>
+public sealed class Game : IDisposable
+{
+    public static readonly string Root = FindRoot();
+    public readonly string Save = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    Process server;
+
+    public const int ServerPort = 7777;
+    string data = Root;
+
+    /// <summary>
+    /// Runs the game with one of its settings (Resources/Config/SettingConfig) changed: the other
+    /// resources are the project's own.
+    /// </summary>
+    public Game WithSetting(string key, string value)
+    {
+        if (data == Root)
+        {
+            data = Path.Combine(Save, "data");
+            string res = Path.Combine(data, "Resources");
+            Directory.CreateDirectory(Path.Combine(res, "Config"));
+            foreach (var dir in Directory.GetDirectories(Path.Combine(Root, "Resources")))
+                if (Path.GetFileName(dir) != "Config") Directory.CreateSymbolicLink(Path.Combine(res, Path.GetFileName(dir)), dir);
+            foreach (var file in Directory.GetFiles(Path.Combine(Root, "Resources", "Config")))
+                File.Copy(file, Path.Combine(res, "Config", Path.GetFileName(file)));
+        }
+        string settings = Path.Combine(data, "Resources", "Config", "SettingConfig.json");
+        File.WriteAllText(settings, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(settings),
+            "\\{\"key\":\"" + key + "\",\"value\":\"[^\"]*\"\\}", "{\"key\":\"" + key + "\",\"value\":\"" + value + "\"}"));
+        return this;
+    }
+
+    /// <summary>Starts the game server stand-in on its loopback port, with its state in this game's folder.</summary>
+    public Game WithServer()
+    {
+        Directory.CreateDirectory(Save);
+        server = Start("GameServer.dll", ServerPort + " " + Quote(Path.Combine(Save, "server")));
+        string first = server.StandardOutput.ReadLine();
+        if (first == null || !first.Contains("listening")) throw new InvalidOperationException("server did not start: " + first + server.StandardError.ReadToEnd());
+        return this;
+    }
+
+    /// <summary>Runs the host with these commands (one a line) and returns its output.</summary>
+    public string Play(string script, string extraArgs = "")
+    {
+        var host = Start("host.dll", "--data " + Quote(data) + " --save " + Quote(Save) + " --speed 20 " + extraArgs);
+        var output = new System.Text.StringBuilder();
+        host.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+        host.BeginOutputReadLine();
+        host.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");
+        host.StandardInput.Close();
+        if (!host.WaitForExit(240000)) { host.Kill(true); throw new TimeoutException("host did not finish:\n" + output); }
+        host.WaitForExit();
+        lock (output) return output.ToString();
+    }
+
+    static Process Start(string dll, string args)
+    {
+        var psi = new ProcessStartInfo("dotnet", Quote(Path.Combine(AppContext.BaseDirectory, dll)) + " " + args)
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+        };
+        return Process.Start(psi);
+    }
+
+    static string Quote(string s) { return "\"" + s + "\""; }
+
+    static string FindRoot()
+    {
+        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            if (Directory.Exists(Path.Combine(dir.FullName, "Resources")) && Directory.Exists(Path.Combine(dir.FullName, "src"))) return dir.FullName;
+        throw new DirectoryNotFoundException("project root");
+    }
+
+    public void Dispose()
+    {
+        if (server != null && !server.HasExited) { server.Kill(true); server.WaitForExit(); }
+        try { Directory.Delete(Save, true); } catch (IOException) { }
+    }
+}
