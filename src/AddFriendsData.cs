@@ -4,5 +4,16 @@ using System.Collections.Generic;
 /// The friend list last read from the social platform.
 /// </summary>
 public static class AddFriendsData {
-    public static List<CharacterDataItem> GetFriendsList = new List<CharacterDataItem>();
+    static List<CharacterDataItem> friends = new List<CharacterDataItem>();
+
+    /// <summary>
+    /// Setting it publishes the list: EventEnum.UpdateAddFriendCharacter with the list.
+    /// </summary>
+    public static List<CharacterDataItem> GetFriendsList {
+        get { return friends; }
+        set {
+            friends = value;
+            GlobalEvent.DispatchEvent(EventEnum.UpdateAddFriendCharacter, friends);
+        }
+    }
 }

@@ -1,11 +1,23 @@
 /// <summary>
-/// Uploads the result of a level.
+/// Uploads the result of a level, and the diamonds found in an endless run.
 /// </summary>
 public class GameLevelSettlementNet : NetWorkSendReceiveBase {
-    public const int LevelSettlementCode = 0x33;
+    public const int LevelSettlementCode = 0x33, EndlessSettlementCode = 0x38;
 
     public override int[] MessageCodes {
-        get { return new int[] { LevelSettlementCode }; }
+        get { return new int[] { LevelSettlementCode, EndlessSettlementCode }; }
+    }
+
+    /// <summary>
+    /// The server adds the run's diamonds; the diamonds become the server's count.
+    /// </summary>
+    public void SendEndlessData(int score, int diamonds) {
+        Request(NewMessage(EndlessSettlementCode, "score", score, "diamonds", diamonds), (reply) => {
+            if (IsOK(reply)) {
+                UserData.DiamondNumber = GetInt(reply, "diamond");
+                GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
+            }
+        });
     }
 
     /// <summary>

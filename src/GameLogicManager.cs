@@ -293,7 +293,7 @@ public class GameLogicManager : MonoBehaviour {
         // The result window opens 1.7 seconds after death. In this gap isStart is false, so Update
         // does not run the death check again.
         TimerCallBackUtility.SetCallOnceTimer(1.7f, () => {
-            if (currentGameModel == GameModel.playRecord_endless) {
+            if (currentGameModel == GameModel.playRecord_endless || currentGameModel == GameModel.playRecord_mission) {
                 TouchControllUIWindow temWin = UIManager.Instance.GetUIWindowInCache<TouchControllUIWindow>();
                 // There is no null check here, unlike other lookups of this window. This branch
                 // assumes the touch window is still cached.

@@ -27,6 +27,8 @@ public class GameManager : MonoBehaviour {
         Singleton<PlayerPartUnlockDataController>.Instance.Initialize();
         LoginController.Initialize();
         IABPayManager.Init();
+        SDKLoginController.Login();
+        BuglySDK.Init();
     }
 
     void Start() {

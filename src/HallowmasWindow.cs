@@ -97,6 +97,7 @@ public class HallowmasWindow : UIWindowBase
             InitializeSomeCandleItems(index);
             candleItemList[index].ShowCanFireCandle();
             candleItemList[index - 1].LightFireLater();
+            GameData.levalShowUnlockFXData = null;
         }
         else
         {

@@ -94,9 +94,8 @@ public class InTouchSDKManager : MonoSingleton<InTouchSDKManager>
         int c = int.Parse(code);
 
         Dictionary<string, object> info = new Dictionary<string, object>();
-        // The login callback is invoked with an empty dictionary whatever the result, so a
-        // receiver reading "ID" will throw.
-        if (initCallBack != null)
+        // The login answers only a code, so the callback, which reads "ID", gets no player.
+        if (initCallBack != null && info.ContainsKey("ID"))
             initCallBack(info);
         // Only a successful login loads the SKU list.
         if (c == 0)

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -18,8 +20,19 @@ public class Photoshot : MonoBehaviour {
     }
 
     /// <summary>
-    /// Saves a screenshot at the end of the frame; callBack gets its file path.
+    /// Saves a screenshot at the end of the frame; callBack gets its file path on the next frame.
     /// </summary>
     public void CaptureScreenshot(Action<string> callBack) {
+        StartCoroutine(Capture(callBack));
+    }
+
+    IEnumerator Capture(Action<string> callBack) {
+        yield return new WaitForEndOfFrame();
+        // the screen is text here, so the picture is a blank one of the screen's size
+        Texture2D shot = new Texture2D(Screen.width, Screen.height);
+        string path = Path.Combine(Application.persistentDataPath, "screenshot.png");
+        File.WriteAllBytes(path, shot.EncodeToPNG());
+        yield return null;
+        callBack(path);
     }
 }

@@ -79,7 +79,7 @@ public class PlayerLevelDataNet : NetWorkSendReceiveBase {
                 UserData.DiamondNumber = GetInt(reply, "diamond");
                 GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
             }
-            if (!IsOK(reply)) {
+            if (reply != null && !IsOK(reply)) {
                 Debug.Log("PlayerUnlockLevel refused: " + GetString(reply, "error"));
                 GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "unlockLevelFail");
             }

@@ -1,3 +1,4 @@
+using GALMETOR;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -34,6 +35,9 @@ public class SettleAccountsWindow : UIWindowBase
 
         //结算：最高分、钻石
         GameLogicManager.instance.EndlessSettleAccounts();
+        if (UserData.IsLoginSucess) {
+            NetworkManager.Instance.GetMessageController<GameLevelSettlementNet>().SendEndlessData(GameData.HighScore, GameData.GetDiamondNum);
+        }
         highScoreText.text = UserData.HighScore.ToString();
         GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
     }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class UserData {
     public static string ID;
-    public static string nickName;
+    public static string nickName = string.Empty;
     public static string platform;          // login platform, e.g. "YK" for a guest
     public static string RegisterData;      // registration date sent with analytics events
     public static bool IsLoginSucess;

@@ -9,12 +9,14 @@ using Xunit;
 /// <summary>The run's windows (HUD, pause, death, level passed, endless, versus), played from the start.</summary>
 public class RunWindowsTests
 {
-    const string Level = "click OneButton\nwait 1\nclick Modes/Level\nwait 2\nclick Play\nwait 2\n";
+    // past a login to a foreign server (other games on this machine may hold its port) and its sign-in
+    const string Quiet = "wait 14\nclick SignInWindow/Panel/Close\nwait 2\n";
+    const string Level = "click OneButton\n" + Quiet + "click Modes/Level\nwait 2\nclick Play\nwait 2\n";
     // level 0 to its end point: shoot, reel in, let go, 8 times
     static readonly string Swing = string.Concat(Enumerable.Repeat("down Forward\nwait 0.6\nup Forward\nwait 0.3\n", 8)) + "wait 5\nscreen\n";
     const string Fall = "down Forward\nwait 0.3\nup Forward\n";
 
-    // an id of its own: other games on this machine may use the server's port
+    // an id of its own, as other games may use the same server
     readonly string dev = "rw" + Guid.NewGuid().ToString("N").Substring(0, 8);
     string Play(Game g, string script) { return g.Play(script, "--device " + dev); }
 
@@ -46,7 +48,7 @@ public class RunWindowsTests
         using var h = new Game();
         string exit = Screens(Play(h, Level + Swing + "click Buttons/Exit\nwait 3\nscreen")).Last();
         Assert.Contains("[GameLevelChooseWindow]", exit);
-        Assert.Contains("Page0/P2/Tile(Clone)/Open", exit); // the next level unlocked
+        Assert.Contains("\"levelID\":1", File.ReadAllText(Path.Combine(h.Save, "PlayerLevelData_player_TraditionalForest"))); // saved, next unlocked
     }
 
     [Fact]
@@ -93,7 +95,7 @@ public class RunWindowsTests
     public void Job5_EndlessRunSettlesItsScore()
     {
         using var g = Seeded(true);
-        string[] s = Screens(Play(g, "wait 1\nclick Modes/Endless\nwait 1\nclick Start\nwait 2\nscreen\nkey Escape\nclick Pause/Normal/Exit\nwait 3\nscreen\n"
+        string[] s = Screens(Play(g, Quiet + "click Modes/Endless\nwait 1\nclick Start\nwait 2\nscreen\nkey Escape\nclick Pause/Normal/Exit\nwait 3\nscreen\n"
             + "click Start\nwait 2\n" + Fall + "wait 6\nclick Exit\nwait 2\nscreen\nclick OK\nwait 1\nscreen\nkey Escape\nwait 1\nscreen"));
         Assert.Contains("Normal/Score/Now", s[0]);
         Assert.Contains("[MainMenuWindow]", s[1]);

@@ -16,12 +16,13 @@ namespace GameServer
     public class ServerLogic
     {
         public const int NewPlayerDiamonds = 100, NewPlayerStamina = 10, MaxStamina = 999;
-        public const int SignInDiamonds = 10, ShareDiamonds = 5, AdDiamonds = 5, AdsPerDay = 5, RecordDiamonds = 5;
+        public const int SignInDiamonds = 10, ShareDiamonds = 5, AdDiamonds = 5, AdsPerDay = 5, RecordDiamonds = 5, MaxRunDiamonds = 100;
 
         const int Login = 0x01, Logout = 0x02, PlayerInfo = 0x03, Heartbeat = 0x04,
             LevelData = 0x10, UploadLevelData = 0x11, TopOwner = 0x12, UnlockLevel = 0x13,
             Roles = 0x20, Trails = 0x21, HeadIcons = 0x22, UseHeadIcon = 0x23, SignIn = 0x27,
             Share = 0x30, BuyStamina = 0x31, Resurgence = 0x32, LevelSettlement = 0x33, AdFinished = 0x34, StaminaChange = 0x35,
+            UploadRecord = 0x36, LoadRecord = 0x37, EndlessSettlement = 0x38, Purchase = 0x39,
             DiamondRewards = 0x40, RankingChange = 0x41, Award = 0x50;
 
         readonly ServerState state;
@@ -146,9 +147,39 @@ namespace GameServer
                         p.stamina = stamina;
                         return null;
                     }
+                case UploadRecord:
+                    {
+                        string file = state.ReplayFile(p.id, mapType, Int(msg["levelID"]));
+                        if (!IsObject(Str(msg["record"]))) return "bad record";
+                        Directory.CreateDirectory(Path.GetDirectoryName(file));
+                        File.WriteAllText(file, Str(msg["record"]));
+                        return null;
+                    }
+                case LoadRecord:
+                    {
+                        string file = state.ReplayFile(Str(msg["ID"]), mapType, Int(msg["levelID"]));
+                        if (!File.Exists(file)) return "no record";
+                        reply["record"] = File.ReadAllText(file);
+                        return null;
+                    }
                 case LevelSettlement:
                     reply["award"] = Settle(p, mapType, Result(msg["level"]));
                     return null;
+                case EndlessSettlement:
+                    {
+                        int found = Int(msg["diamonds"]);
+                        if (found < 0 || found > MaxRunDiamonds) return "bad request";
+                        return Give(p, found, reply);
+                    }
+                case Purchase:
+                    {
+                        // The diamonds of each product the game sells; a purchase needs its receipt.
+                        var goods = new Dictionary<string, int> { ["diamond_60"] = 60, ["diamond_300"] = 300, ["diamond_980"] = 980 };
+                        if (!goods.TryGetValue(Str(msg["productId"]) ?? "", out int bought) || string.IsNullOrEmpty(Str(msg["receipt"]))) return "bad purchase";
+                        p.diamonds += bought;
+                        s.Send(new JsonObject { ["MC"] = DiamondRewards, ["award"] = bought, ["diamond"] = p.diamonds });
+                        return null;
+                    }
                 default:
                     return "unknown message";
             }
@@ -276,6 +307,11 @@ namespace GameServer
                 levelID = Int(n["levelID"]), isLock = Bool(n["isLock"]), isPass = Bool(n["isPass"]),
                 getStarNum = Int(n["getStarNum"]), useTime = Int(n["useTime"]), getPoint = Int(n["getPoint"]),
             };
+        }
+
+        static bool IsObject(string json)
+        {
+            try { return JsonNode.Parse(json) is JsonObject; } catch (JsonException) { return false; }
         }
 
         static int Int(JsonNode n) { return n is JsonValue v && v.TryGetValue(out double d) ? (int)d : 0; }

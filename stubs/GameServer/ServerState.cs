@@ -62,7 +62,7 @@ namespace GameServer
         public void Save(Player p) { Write(PlayerFile(p.id), p); }
         public void SaveRecords() { Write(Path.Combine(dir, "records.json"), records); }
 
-        /// <summary>Where a replay that a player uploads for a level is to be kept (replays/(id)/(mapType)_(levelID).json); nothing writes it yet.</summary>
+        /// <summary>Where a replay that a player uploads for a level is to be kept (replays/(id)/(mapType)_(levelID).json): the record file as the game sent it, the last one uploaded.</summary>
         public string ReplayFile(string id, int mapType, int levelID)
         {
             return Path.Combine(dir, "replays", Uri.EscapeDataString(id), mapType + "_" + levelID + ".json");

@@ -350,6 +350,8 @@ namespace UnityEngine.StandIn
                 if (image != null && image.fillAmount < 1f) parts.Add("[fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + "]");
                 var slider = ch.GetComponent<Slider>();
                 if (slider != null) parts.Add("[slider " + slider.value.ToString("0.00", CultureInfo.InvariantCulture) + "]");
+                var scroll = ch.GetComponent<Scrollbar>();
+                if (scroll != null) parts.Add("[scroll " + scroll.value.ToString("0.00", CultureInfo.InvariantCulture) + "]");
                 var text = ch.GetComponent<Text>();
                 if (text != null && text.text.Length > 0) parts.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
                 if (parts.Count > 0) sb.Append("  ").Append(p).Append(' ').Append(string.Join(" ", parts)).Append('\n');

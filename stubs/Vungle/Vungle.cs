@@ -50,15 +50,15 @@ namespace SOLNEVEL
             Cache();
         }
 
-        // Fetches an ad on a later frame; then it can be played.
+        // The blank ad needs no download: it is ready at once; the SDK says so on a later frame.
         static void Cache()
         {
-            if (caching || cached) return;
+            cached = true;
+            if (caching) return;
             caching = true;
             Engine.RunLater(() =>
             {
                 caching = false;
-                cached = true;
                 Emit("ad cached");
                 if (adPlayableEvent != null) adPlayableEvent(true);
             });
