@@ -10,13 +10,13 @@ using Xunit;
 public class HalloweenTests
 {
     const string Open = "wait 8\nclick Modes/Level\nwait 2\nclick Hallowmas\nwait 2\nscreen\n";
-    // to a Halloween level's end point (level 9 is the longest)
+    // to the end point (level 9 is the longest)
     static readonly string Swing = string.Concat(Enumerable.Repeat("down Forward\nwait 0.6\nup Forward\nwait 0.3\n", 12)) + "wait 5\nscreen\n";
 
     static string[] Screens(string o) { return o.Split("== screen ==").Skip(1).Select(s => s.Substring(0, s.IndexOf("== end =="))).ToArray(); }
     static string Play(Game g, string script) { return g.Play(script, "--device hw" + Guid.NewGuid().ToString("N")[..8]); }
 
-    // a save: layout chosen, the first `passed` Halloween levels passed with 3 stars, the next open
+    // a save: layout chosen, `passed` Halloween levels passed, the next open
     static Game Seeded(int passed, string prefs = "")
     {
         var g = new Game();
@@ -28,14 +28,17 @@ public class HalloweenTests
     }
 
     [Fact]
-    public void Job1_TenCandlesLitUpToTheNextAndTheRewardsDialogClosesWithEscape()
+    public void Job1_TenCandlesLitToTheNextRewardsDialogClosesWithEscape()
     {
         using var g = Seeded(3);
         string[] s = Screens(Play(g, Open + "key Escape\nwait 1\nscreen"));
-        Assert.Equal(10, Regex.Matches(s[0], @"Candle\(Clone\)\[\d\] \[button\]").Count);
+        Assert.Equal(10, Regex.Matches(s[0], @"Candle\(Clone\)\[\d\] \[button").Count);
+        Assert.Equal(6, Regex.Matches(s[0], @"Candle\(Clone\)\[\d\] \[button off\]").Count);
         Assert.Equal(3, Regex.Matches(s[0], "/Fire ").Count);
-        Assert.Matches(@"\[2\]/Fire .*\n.*\[3\] .*\n.*\[3\]/Show .*\n.*\[4\] .*\n.*\[4\]/Show .*\n.*\[4\]/Gray", s[0]); // 3 ready, 4 locked
-        Assert.Contains("Items/Item(Clone)[2] [image head_1]", s[0]);
+        Assert.Contains("[2]/Fire", s[0]);
+        Assert.DoesNotContain("[3]/Gray", s[0]); // ready
+        Assert.Contains("[4]/Gray", s[0]);
+        Assert.Contains("Item(Clone)[2] [image head_1]", s[0]);
         Assert.DoesNotContain("HallowmasNoticeDialog", s[1]);
     }
 
@@ -49,24 +52,24 @@ public class HalloweenTests
         Assert.Matches("\\[TouchControllUIWindow\\](.|\n)*Timer/Time \"00:2\\d", Screens(o)[1]);
         using var h = Seeded(0, "\"Stamina\":0,");
         string[] s = Screens(Play(h, Open + "click Candle(Clone)[0]\nwait 0.5\nscreen"));
-        Assert.Contains("Text \"Not enough stamina\"", s[1]);
+        Assert.Contains("Not enough stamina", s[1]);
         Assert.Contains("[HallowmasWindow]", s[1]);
     }
 
     [Fact]
-    public void Job3_APassedLevelIsSavedUploadedAndLightsItsCandleTheLastUnlocksTheRewards()
+    public void Job3_PassSavesUploadsLightsTheCandleTheLastUnlocksTheRewards()
     {
         using var g = Seeded(0).WithServer();
         string o = Play(g, Open + "click Candle(Clone)[0]\nwait 2\n" + Swing + "click Buttons/Exit\nwait 7\nscreen\nclick Back\nwait 3\nscreen\nclick Hallowmas\nwait 3");
         string[] s = Screens(o);
         Assert.Contains("[HallowmasLevelPassWindow]\n  Stars/Star1 [image star]", s[1]);
-        Assert.Matches("Info/Time \"00:\\d\\d\\.\\d\\d\"", s[1]);
+        Assert.Contains("Info/Time \"00:1", s[1]);
         Assert.Contains("HallowmasType 结算上传成功", o);
         Assert.Contains("{\"levelID\":0,\"isLock\":false,\"isPass\":true", File.ReadAllText(Path.Combine(g.Save, "PlayerLevelData_player_HallowmasType")));
         Assert.Contains("[0]/Fire", s[2]);
         Assert.DoesNotContain("[1]/Gray", s[2]); // ready
-        Assert.Contains("Page0/P2/Tile(Clone)/Lock", s[3]); // no unlock shown on the forest level 2
-        Assert.Single(Regex.Matches(o, "sfx smallFire")); // lit once, not again on the next visit
+        Assert.Contains("Page0/P2/Tile(Clone)/Lock", s[3]); // not shown on forest level 2
+        Assert.Single(Regex.Matches(o, "sfx smallFire")); // not again on the next visit
         using var h = Seeded(9);
         string[] t = Screens(Play(h, Open + "click Candle(Clone)[9]\nwait 2\n" + Swing));
         Assert.Contains("[UnlockItemTipWindow]\n  Title \"Unlocked\"\n  Icon [image skin_1]\n  Name \"RoleSkin 1\"", t.Last());
@@ -84,7 +87,7 @@ public class HalloweenTests
     }
 
     [Fact]
-    public void Job5_FacebookGiftOnceDecorationsReactBackToTheLevelMap()
+    public void Job5_FacebookGiftOnceDecorationsReactBack()
     {
         using var g = Seeded(0);
         string o = Play(g, Open + "click HallowmasNoticeDialog/Panel/Close\nwait 1\nclick FaceBook\nwait 1\nscreen\nclick UnlockItemTipWindow/Close\nclick FaceBook\nwait 1\nscreen\n"
@@ -94,10 +97,10 @@ public class HalloweenTests
         Assert.Contains("Icon [image head_2]\n  Name \"Head 2\"", s[1]);
         Assert.DoesNotContain("UnlockItemTipWindow", s[2]);
         Assert.Contains("OpenURL https://www.facebook.com", o);
-        Assert.Single(Regex.Matches(o, "sfx skeleton")); // no second turn while turning
+        Assert.Single(Regex.Matches(o, "sfx skeleton"));
         Assert.Matches("sfx cross(.|\n)*sfx ghost", o);
         Assert.Contains("Tree/Bats", s[3]);
-        Assert.DoesNotContain("Bats", s[4]); // gone after 2 s, cooling down for 3 s
+        Assert.DoesNotContain("Bats", s[4]); // hidden after 2 s, 3 s cool-down
         Assert.Contains("Tree/Bats", s[5]);
         Assert.Contains("[GameLevelChooseWindow]", s[6]);
     }

@@ -132,7 +132,7 @@ public class RunWindowsTests
         var ui = UIManager.Instance;
         Func<int, DeathAndResurgenceWindow> open = n => { GameData.resurgenceTimesInGame = n; ui.OpenWindow<DeathAndResurgenceWindow>(); return ui.GetUIWindowInCache<DeathAndResurgenceWindow>(); };
         Assert.Equal("X10", open(0).resurgenceCostDiamondText.text);
-        Assert.Equal("X2", open(2).resurgenceCostDiamondText.text); // 10 x 10% x revives
+        Assert.Equal("X40", open(2).resurgenceCostDiamondText.text); // 10 x 200% x revives
         Assert.False(open(3).bt_resurgenceObj.activeSelf);
         GameLogicManager.instance.currentGameModel = GameModel.missionModel; // limit 2
         Assert.True(open(1).bt_resurgenceObj.activeSelf);

@@ -27,7 +27,7 @@ public class ServicesTests
     {
         using var g = new Game().WithSetting("SDKLoginType", "-1").WithServer();
         File.WriteAllText(Config(g, "GameValueConfig.json"), File.ReadAllText(Config(g, "GameValueConfig.json")).Replace("CoodingTime\",\"value\":300", "CoodingTime\",\"value\":20"));
-        string o = Play(g, Login + "click AD\nwait 1\nclick AD\nwait 3\nscreen\nclick AD\nwait 3\nscreen\nwait 15\nscreen");
+        string o = Play(g, Login + "click AD\nwait 0.5\nclick AD\nwait 1.2\nscreen\nclick AD\nwait 3\nscreen\nwait 18\nscreen");
         string[] s = Screens(o);
         foreach (string part in new[] { "Text \"You got 5 diamonds\"", "Top/Diamonds \"115\"", "AD/Text \"00:1" }) Assert.Contains(part, s[0]);
         Assert.Contains("isCooding ad", o); // the tap in the cool-down plays nothing

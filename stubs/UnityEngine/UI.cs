@@ -344,8 +344,9 @@ namespace UnityEngine.StandIn
                 string p = (path.Length == 0 ? "" : path + "/") + Engine.ShownName(ch);
                 var parts = new List<string>();
                 var button = ch.GetComponent<Button>();
-                if (button != null) parts.Add(button.interactable ? "[button]" : "[button off]");
+                if (button != null) parts.Add(button.interactable && button.enabled ? "[button]" : "[button off]");
                 var image = ch.GetComponent<Image>();
+                if (image != null && image.color.a <= 0) image = null;
                 if (image != null && image.sprite != null) parts.Add("[image " + image.sprite.name + "]");
                 if (image != null && image.fillAmount < 1f) parts.Add("[fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + "]");
                 var slider = ch.GetComponent<Slider>();
@@ -353,7 +354,7 @@ namespace UnityEngine.StandIn
                 var scroll = ch.GetComponent<Scrollbar>();
                 if (scroll != null) parts.Add("[scroll " + scroll.value.ToString("0.00", CultureInfo.InvariantCulture) + "]");
                 var text = ch.GetComponent<Text>();
-                if (text != null && text.text.Length > 0) parts.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
+                if (text != null && text.text.Length > 0 && text.color.a > 0) parts.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
                 if (parts.Count > 0) sb.Append("  ").Append(p).Append(' ').Append(string.Join(" ", parts)).Append('\n');
                 Describe(ch, p, sb);
             }
