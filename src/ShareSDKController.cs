@@ -133,7 +133,7 @@ public class ShareSDKController : MonoBehaviour  {
 
     public void ShareGame()
     {
-        // Stricter than Authorize: any state other than Connected blocks sharing.
+        // Stricter than Authorize: any state other than ConnectSucess blocks sharing.
         if(NetworkManager.Instance.networkState != NetworkState.ConnectSucess)
         {
             GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "plaeaseConnectToServer");

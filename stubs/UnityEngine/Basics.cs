@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, message, null); }
         public static void Log(object message, Object context) { Write(LogType.Log, message, null); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, null); }
         public static void LogError(object message) { Write(LogType.Error, message, null); }
@@ -107,9 +106,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
 
         /// <summary>The host's key press: GetKeyDown answers true for the next frame.</summary>
         public static void PressKey(KeyCode key) { lock (gate) queued.Add(key); }
@@ -130,7 +126,6 @@ namespace UnityEngine
     {
         /// <summary>A stable id of this machine's device; the host can set another.</summary>
         public static string deviceUniqueIdentifier { get; set; } = "standin-device-0001";
-        public static string deviceModel { get { return "StandIn"; } }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

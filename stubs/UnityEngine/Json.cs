@@ -34,11 +34,6 @@ namespace UnityEngine
                 return result;
             }
         }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            using (var doc = JsonDocument.Parse(json)) JsonValue.Fill(objectToOverwrite, doc.RootElement, null);
-        }
     }
 }
 

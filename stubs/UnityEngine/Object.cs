@@ -190,10 +190,6 @@ namespace UnityEngine
                 if (go.activeInHierarchy && go.m_Tag == tag) return go;
             return null;
         }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.AllGameObjects().Where(go => go.activeInHierarchy && go.m_Tag == tag).ToArray();
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -258,15 +254,8 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, routine, null); }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, null, routine); }
-        public void StopAllCoroutines() { Coroutines.StopAll(this); }
     }
 
     public class YieldInstruction { }

@@ -13,29 +13,23 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         [SerializeField] Vector2 m_Velocity;
-        [SerializeField] float m_AngularVelocity;
         [SerializeField] float m_GravityScale = 1f;
-        [SerializeField] float m_Mass = 1f;
         [SerializeField] float m_Drag;
         [SerializeField] bool m_IsKinematic;
         [SerializeField] bool m_FreezeRotation;
-        [SerializeField] bool m_Simulated = true;
 
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public float angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
         public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
-        public float mass { get { return m_Mass; } set { m_Mass = Math.Max(0.0001f, value); } }
         public float drag { get { return m_Drag; } set { m_Drag = value; } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
         public bool freezeRotation { get { return m_FreezeRotation; } set { m_FreezeRotation = value; } }
-        public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             if (m_IsKinematic) return;
-            m_Velocity += mode == ForceMode2D.Impulse ? force / m_Mass : force / m_Mass * Time.fixedDeltaTime;
+            m_Velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
         }
     }
 
@@ -75,11 +69,9 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit2D
@@ -99,7 +91,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.value; }
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -135,8 +126,6 @@ namespace UnityEngine
             return best;
         }
 
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return Raycast(start, end - start, (end - start).magnitude, DefaultRaycastLayers); }
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) { return Raycast(start, end - start, (end - start).magnitude, layerMask); }
 
         static IEnumerable<Collider2D> Colliders()
         {
@@ -172,7 +161,7 @@ namespace UnityEngine
         /// <summary>One physics step: gravity and velocities, then contacts and their messages.</summary>
         internal static void Simulate(float dt)
         {
-            var bodies = Engine.AllComponents().OfType<Rigidbody2D>().Where(b => b.gameObject.activeInHierarchy && b.simulated).ToArray();
+            var bodies = Engine.AllComponents().OfType<Rigidbody2D>().Where(b => b.gameObject.activeInHierarchy).ToArray();
             foreach (var b in bodies)
             {
                 Vector2 v = b.velocity;
@@ -184,8 +173,6 @@ namespace UnityEngine
                 }
                 Transform t = b.transform;
                 t.position = t.position + (Vector3)(v * dt);
-                if (!b.freezeRotation && b.angularVelocity != 0)
-                    t.localEulerAngles = t.localEulerAngles + new Vector3(0, 0, b.angularVelocity * dt);
             }
 
             var all = Colliders().ToArray();
@@ -231,7 +218,7 @@ namespace UnityEngine
         static void Deliver(Collider2D self, Collider2D other, string name, bool trigger)
         {
             if (!self) return;
-            object arg = trigger ? (object)other : new Collision2D { collider = other, otherCollider = self, relativeVelocity = (other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector2.zero) - (self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector2.zero) };
+            object arg = trigger ? (object)other : new Collision2D { collider = other };
             var targets = new List<GameObject> { self.gameObject };
             var rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);

@@ -39,13 +39,11 @@ namespace UnityEngine
     {
         [SerializeField] List<Vector3> m_Positions = new List<Vector3> { Vector3.zero, Vector3.zero };
         [SerializeField] float m_StartWidth = 1f, m_EndWidth = 1f;
-        public int positionCount { get { return m_Positions.Count; } }
         public void SetPosition(int index, Vector3 position)
         {
             while (m_Positions.Count <= index) m_Positions.Add(Vector3.zero);
             m_Positions[index] = position;
         }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
         public void SetWidth(float start, float end) { m_StartWidth = start; m_EndWidth = end; }
     }
 
@@ -80,14 +78,11 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public string CurrentState { get; private set; }
+        string state;
         public float speed { get; set; } = 1f;
-        public void Play(string stateName) { CurrentState = stateName; }
+        public void Play(string stateName) { state = stateName; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
     }
 
     public sealed class Camera : Behaviour
@@ -124,8 +119,6 @@ namespace UnityEngine
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = m_Clip != null; }
         public void Stop() { playing = false; }

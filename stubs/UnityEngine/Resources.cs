@@ -39,7 +39,6 @@ namespace UnityEngine
             return request;
         }
 
-        public static void UnloadUnusedAssets() { }
 
         static Object LoadFile(string path)
         {

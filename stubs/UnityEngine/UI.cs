@@ -61,9 +61,6 @@ namespace UnityEngine.Events
         [NonSerialized] protected List<Delegate> listeners = new List<Delegate>();
 
         internal void AddPersistent(PersistentCall call) { m_PersistentCalls.Add(call); }
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-        public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].methodName; }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         protected void InvokeAll(object arg, bool hasArg)
         {
@@ -111,7 +108,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
-        public GameObject pointerPress { get; set; }
     }
     public struct RaycastResult
     {
@@ -163,9 +159,7 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_RaycastTarget = true;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -173,20 +167,15 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
-        [SerializeField] int m_FontSize = 14;
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1f;
-        [SerializeField] Type m_Type;
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-        public Type type { get { return m_Type; } set { m_Type = value; } }
         public void SetNativeSize()
         {
             if (m_Sprite != null && transform is RectTransform rt) rt.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
@@ -197,7 +186,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public bool IsInteractable() { return m_Interactable && isActiveAndEnabled; }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -208,18 +196,14 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (IsInteractable()) m_OnClick.Invoke();
+            if (interactable && isActiveAndEnabled) m_OnClick.Invoke();
         }
     }
 
     public class Slider : Selectable
     {
-        [SerializeField] float m_MinValue;
-        [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; } }
-        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); } }
+        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
     }
 
     public class Scrollbar : Selectable
@@ -230,34 +214,15 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] RectTransform m_Content;
-        [SerializeField] Scrollbar m_HorizontalScrollbar;
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public Scrollbar horizontalScrollbar { get { return m_HorizontalScrollbar; } set { m_HorizontalScrollbar = value; } }
-        public float horizontalNormalizedPosition
-        {
-            get { return m_HorizontalScrollbar != null ? m_HorizontalScrollbar.value : 0f; }
-            set { if (m_HorizontalScrollbar != null) m_HorizontalScrollbar.value = value; }
-        }
     }
 
-    public class Mask : UIBehaviour
-    {
-        [SerializeField] bool m_ShowMaskGraphic = true;
-        public bool showMaskGraphic { get { return m_ShowMaskGraphic; } set { m_ShowMaskGraphic = value; } }
-    }
+    public class Mask : UIBehaviour { }
 }
 
 namespace UnityEngine
 {
     /// <summary>The root of a UI; the screen text lists the windows under each canvas.</summary>
     public sealed class Canvas : Behaviour { }
-
-    public sealed class CanvasGroup : Behaviour
-    {
-        [SerializeField] float m_Alpha = 1f;
-        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-    }
 }
 
 namespace UnityEngine.StandIn
@@ -345,6 +310,7 @@ namespace UnityEngine.StandIn
                 var parts = new List<string>();
                 var button = ch.GetComponent<Button>();
                 if (button != null) parts.Add(button.interactable && button.enabled ? "[button]" : "[button off]");
+                if (ch.GetComponent<EventTrigger>() != null) parts.Add("[press]");
                 var image = ch.GetComponent<Image>();
                 if (image != null && image.color.a <= 0) image = null;
                 if (image != null && image.sprite != null) parts.Add("[image " + image.sprite.name + "]");

@@ -17,10 +17,18 @@ public sealed class Game : IDisposable
     string data = Root;
 
     /// <summary>
-    /// Runs the game with one of its settings (Resources/Config/SettingConfig) changed: the other
-    /// resources are the project's own.
+    /// Runs the game with one of its settings (Resources/Config/SettingConfig) changed.
     /// </summary>
     public Game WithSetting(string key, string value)
+    {
+        return WithConfig("SettingConfig.json", "\\{\"key\":\"" + key + "\",\"value\":\"[^\"]*\"\\}", "{\"key\":\"" + key + "\",\"value\":\"" + value + "\"}");
+    }
+
+    /// <summary>
+    /// Runs the game with a config table changed (a regular expression replaced); the other
+    /// resources are the project's own.
+    /// </summary>
+    public Game WithConfig(string file, string pattern, string replacement)
     {
         if (data == Root)
         {
@@ -29,12 +37,19 @@ public sealed class Game : IDisposable
             Directory.CreateDirectory(Path.Combine(res, "Config"));
             foreach (var dir in Directory.GetDirectories(Path.Combine(Root, "Resources")))
                 if (Path.GetFileName(dir) != "Config") Directory.CreateSymbolicLink(Path.Combine(res, Path.GetFileName(dir)), dir);
-            foreach (var file in Directory.GetFiles(Path.Combine(Root, "Resources", "Config")))
-                File.Copy(file, Path.Combine(res, "Config", Path.GetFileName(file)));
+            foreach (var f in Directory.GetFiles(Path.Combine(Root, "Resources", "Config")))
+                File.Copy(f, Path.Combine(res, "Config", Path.GetFileName(f)));
         }
-        string settings = Path.Combine(data, "Resources", "Config", "SettingConfig.json");
-        File.WriteAllText(settings, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(settings),
-            "\\{\"key\":\"" + key + "\",\"value\":\"[^\"]*\"\\}", "{\"key\":\"" + key + "\",\"value\":\"" + value + "\"}"));
+        string path = Path.Combine(data, "Resources", "Config", file);
+        File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), pattern, replacement));
+        return this;
+    }
+
+    /// <summary>A returning player: these PlayerPrefs (JSON members) are saved before the game starts.</summary>
+    public Game WithPrefs(string members)
+    {
+        Directory.CreateDirectory(Save);
+        File.WriteAllText(Path.Combine(Save, "PlayerPrefs.json"), "{" + members + "}");
         return this;
     }
 
