@@ -36,21 +36,21 @@ public class MainMenuWindow : UIWindowBase
     //开始无尽模式
     public void Button_start()
     {
+        StartRun(this, GameModel.endlessModel);
+    }
+
+    /// <summary>
+    /// With the stamina for it, hides the window and starts a run of this model (endless or
+    /// versus) behind a fade, with the run HUD.
+    /// </summary>
+    public static void StartRun(UIWindowBase from, GameModel model)
+    {
         AudioManager.Instance.PlaySFX("button");
         if (!MonoSingleton<StaminaChangeController>.Instance.HaveStaminaToStartGame())
         {
             GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "nosTamina");
             return;
         }
-        StartRun(this, GameModel.endlessModel);
-    }
-
-    /// <summary>
-    /// Hides the window and starts a run of this model (endless or versus) behind a fade, with
-    /// the run HUD.
-    /// </summary>
-    public static void StartRun(UIWindowBase from, GameModel model)
-    {
         CameraFade.Instance.FadeIn(0.3f, () =>
         {
             UIManager.Instance.HideWindow(from, () =>

@@ -16,12 +16,6 @@ public class PVPMatchWindow : UIWindowBase
 
     public void Button_start()
     {
-        AudioManager.Instance.PlaySFX("button");
-        if (!MonoSingleton<StaminaChangeController>.Instance.HaveStaminaToStartGame())
-        {
-            GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "nosTamina");
-            return;
-        }
         MainMenuWindow.StartRun(this, GameModel.PVPModel);
     }
 

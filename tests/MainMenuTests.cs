@@ -53,7 +53,7 @@ public class MainMenuTests
     public void Job3_HintsCloseOnRealTimeAndDialogsOnClickOnlyWhenAllowed()
     {
         using var g = new Game();
-        string o = g.Play("click OneButton\nclick Modes/Endless\npause\nwait 1\nscreen\nwait 1\nscreen");
+        string o = g.Play("click OneButton\nclick Modes/Endless\nwait 1\nscreen\nwait 1\nscreen");
         string[] s = Screens(o);
         Assert.Contains("[SmallHintWindow]", s[0]);
         Assert.DoesNotContain("[SmallHintWindow]", s[1]);
@@ -61,6 +61,13 @@ public class MainMenuTests
         UILangLocalManager.Initialize(SystemLanguage.English);
         new GameObject("logic").AddComponent<GameLogicManager>();
         Time.timeScale = 0;
+        GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "awardDiamond", 7);
+        Engine.Advance(1);
+        var hint = UIManager.Instance.GetUIWindowInCache<SmallHintWindow>();
+        Assert.Equal("You got 7 diamonds", hint.contentText.text);
+        Assert.True(hint.gameObject.activeSelf);
+        Engine.Advance(1);
+        Assert.False(hint.gameObject.activeSelf);
         GlobalEvent.DispatchEvent(EventEnum.ShowLoadingDialog, "getAuthorize", false);
         Engine.Advance(0.5f);
         var dialog = UIManager.Instance.GetUIWindowInCache<ShowWaringDialogWindow>();
