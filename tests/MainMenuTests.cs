@@ -59,7 +59,8 @@ public class MainMenuTests
         Assert.DoesNotContain("[SmallHintWindow]", s[1]);
         Engine.Init(Game.Root, Path.Combine(g.Save, "inproc"));
         UILangLocalManager.Initialize(SystemLanguage.English);
-        new GameObject("logic").AddComponent<GameLogicManager>();
+        new GameObject("logic").AddComponent<GameLogicManager>().isShowNetworkDialog = true;
+        Engine.Advance(2);
         Time.timeScale = 0;
         GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "awardDiamond", 7);
         Engine.Advance(1);
