@@ -46,8 +46,4 @@ public static class MultiplayerObjectManager {
     public static int GetSavePlayerID() {
         return PlayerPrefs.GetInt(SaveKey, 0);
     }
-
-    public static void SavePlayerID(int characterID) {
-        PlayerPrefs.SetInt(SaveKey, characterID);
-    }
 }

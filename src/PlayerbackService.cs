@@ -104,11 +104,4 @@ public class PlayerbackService {
         }
         return mapRecords[mapIndex++];
     }
-
-    /// <summary>
-    /// True when every recorded operation has been handed out.
-    /// </summary>
-    public bool IsPlayEnd() {
-        return operationIndex >= operationRecords.Count;
-    }
 }

@@ -20,11 +20,6 @@ public class PropService {
         return props.ContainsKey(type);
     }
 
-    public float GetLeftTime(PropType type) {
-        float time;
-        return props.TryGetValue(type, out time) ? time : 0;
-    }
-
     public void Update(float deltaTime) {
         if (props.Count == 0) {
             return;

@@ -198,7 +198,7 @@ namespace UnityEngine
             bool found = false;
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed)
-                    found |= Messages.Call(mb, methodName, value == null ? null : new[] { value }, true);
+                    found |= Messages.Call(mb, methodName, value == null ? null : new[] { value });
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
