@@ -59,6 +59,12 @@ namespace UnityEngine.StandIn
             return behaviours.Cast<Component>().Concat(others).Where(c => !c.destroyed).ToArray();
         }
 
+        /// <summary>The live engine components of a kind (cameras, bodies, colliders), without copying the scene's scripts.</summary>
+        internal static IEnumerable<T> EngineComponents<T>() where T : Component
+        {
+            return others.OfType<T>().Where(c => !c.destroyed);
+        }
+
         public static string PathOf(GameObject go)
         {
             var parts = new List<string>();
@@ -366,7 +372,7 @@ namespace UnityEngine.StandIn
         }
 
         /// <summary>Returns false when the script has no such method.</summary>
-        internal static bool Call(MonoBehaviour target, string name, object[] args, bool anyArgs = false)
+        internal static bool Call(MonoBehaviour target, string name, object[] args)
         {
             var m = Find(target.GetType(), name);
             if (m == null) return false;

@@ -129,7 +129,7 @@ namespace UnityEngine
 
         static IEnumerable<Collider2D> Colliders()
         {
-            return Engine.AllComponents().OfType<Collider2D>().Where(c => c.isActiveAndEnabled).ToArray();
+            return Engine.EngineComponents<Collider2D>().Where(c => c.isActiveAndEnabled).ToArray();
         }
 
         static float RayHit(Collider2D c, Vector2 o, Vector2 d)
@@ -161,7 +161,7 @@ namespace UnityEngine
         /// <summary>One physics step: gravity and velocities, then contacts and their messages.</summary>
         internal static void Simulate(float dt)
         {
-            var bodies = Engine.AllComponents().OfType<Rigidbody2D>().Where(b => b.gameObject.activeInHierarchy).ToArray();
+            var bodies = Engine.EngineComponents<Rigidbody2D>().Where(b => b.gameObject.activeInHierarchy).ToArray();
             foreach (var b in bodies)
             {
                 Vector2 v = b.velocity;

@@ -97,7 +97,7 @@ namespace UnityEngine
         {
             get
             {
-                return Engine.AllComponents().OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
+                return Engine.EngineComponents<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
             }
         }
     }
