@@ -21,10 +21,7 @@ public class ADWatchNet : NetWorkSendReceiveBase {
                 Debug.Log("AdFinished refused: " + GetString(reply, "error"));
             }
             callBack(IsOK(reply), GetInt(reply, "award"));
-            if (reply != null && reply.ContainsKey("diamond")) {
-                UserData.DiamondNumber = GetInt(reply, "diamond");
-                GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
-            }
+            TakeServerDiamonds(reply);
         });
     }
 }

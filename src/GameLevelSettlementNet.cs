@@ -14,8 +14,7 @@ public class GameLevelSettlementNet : NetWorkSendReceiveBase {
     public void SendEndlessData(int score, int diamonds) {
         Request(NewMessage(EndlessSettlementCode, "score", score, "diamonds", diamonds), (reply) => {
             if (IsOK(reply)) {
-                UserData.DiamondNumber = GetInt(reply, "diamond");
-                GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
+                TakeServerDiamonds(reply);
             }
         });
     }

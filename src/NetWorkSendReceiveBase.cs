@@ -88,6 +88,19 @@ public class NetWorkSendReceiveBase {
     }
 
     /// <summary>
+    /// Takes the player's diamonds from a reply that carries them, and tells the windows; false
+    /// when it has none (no answer).
+    /// </summary>
+    public static bool TakeServerDiamonds(Dictionary<string, object> reply) {
+        if (reply == null || !reply.ContainsKey("diamond")) {
+            return false;
+        }
+        UserData.DiamondNumber = GetInt(reply, "diamond");
+        GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
+        return true;
+    }
+
+    /// <summary>
     /// A reply that the server accepted.
     /// </summary>
     public static bool IsOK(Dictionary<string, object> reply) {

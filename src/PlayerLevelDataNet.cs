@@ -75,10 +75,7 @@ public class PlayerLevelDataNet : NetWorkSendReceiveBase {
     /// </summary>
     public void PlayerUnlockLevel(int levelID, int costDiamondNum) {
         Request(NewMessage(UnlockLevelCode, "mapType", (int)LevelMapType.TraditionalForest, "levelID", levelID, "cost", costDiamondNum), (reply) => {
-            if (reply != null && reply.ContainsKey("diamond")) {
-                UserData.DiamondNumber = GetInt(reply, "diamond");
-                GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
-            }
+            TakeServerDiamonds(reply);
             if (reply != null && !IsOK(reply)) {
                 Debug.Log("PlayerUnlockLevel refused: " + GetString(reply, "error"));
                 GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "unlockLevelFail");

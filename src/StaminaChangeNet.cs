@@ -39,10 +39,9 @@ public class StaminaChangeNet : NetWorkSendReceiveBase {
             }
             callBack(IsOK(reply));
             if (reply != null && reply.ContainsKey("diamond")) {
-                UserData.DiamondNumber = GetInt(reply, "diamond");
                 SetServerStamina(GetInt(reply, "stamina"));
-                GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
             }
+            TakeServerDiamonds(reply);
         });
     }
 
