@@ -36,8 +36,8 @@ static class Program
         {
             Engine.Step();
             frames++;
-            var due = TimeSpan.FromTicks(frame.Ticks * frames);
-            if (clock.Elapsed < due) Thread.Sleep(due - clock.Elapsed);
+            var wait = TimeSpan.FromTicks(frame.Ticks * frames) - clock.Elapsed;
+            if (wait > TimeSpan.Zero) Thread.Sleep(wait);
         };
         step();
 

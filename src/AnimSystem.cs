@@ -218,9 +218,12 @@ public static class AnimSystem {
     }
 
     /// <summary>
-    /// Stops every tween where it is.
+    /// Stops every tween where it is, without its callback; gives the objects of the tweens that
+    /// had one.
     /// </summary>
-    public static void StopAll() {
+    public static List<GameObject> StopAll() {
+        List<GameObject> dropped = anims.FindAll(a => a.callBack != null).ConvertAll(a => a.target);
         anims.Clear();
+        return dropped;
     }
 }

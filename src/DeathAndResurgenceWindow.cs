@@ -131,9 +131,9 @@ public class DeathAndResurgenceWindow : UIWindowBase
         // limit.
         GameData.resurgenceTimesInGame += 1;
 
+		PlayerbackService.getInstance().addOperationRecord (OperaType.resurgence);
         if (GameLogicManager.instance.currentGameModel == GameModel.endlessModel)
         {
-			PlayerbackService.getInstance().addOperationRecord (OperaType.resurgence);
             //打点，无尽模式的复活操作
             SDKManager.ItemChangeEvt("item_outgoing", "精灵石", reDiamondNum, "无尽模式复活");
         }

@@ -360,10 +360,10 @@ public class GameLevelChooseWindow : UIWindowBase
         LevelShowItem outPut = GetUnlockTopLevel();
 
         // 考虑重新挑战情况
-        if (GameData.isCheckHeightResult)
+        if (GameData.isCheckHeightResult && GameData.levelMapType == LevelMapType.TraditionalForest)
         {
-            // After returning from a level, focuses the level just played instead of the highest
-            // unlocked one.
+            // After returning from a forest level, focuses the level just played instead of the
+            // highest unlocked one.
             outPut = GetLevelShowItem(GameData.levelMapModelInfo.mapID);
         }
 

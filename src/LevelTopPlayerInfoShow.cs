@@ -111,6 +111,7 @@ public class LevelTopPlayerInfoShow : MonoBehaviour
 
         //增加水晶
         float waitTime = 0.15f;
+        int landed = 0;
         for (int i = 0; i < awardDiamond; i++)
         {
             GameObject effect = GetInstanceObject.GetInstance(DiamonParent, "fx_diamond");
@@ -119,9 +120,9 @@ public class LevelTopPlayerInfoShow : MonoBehaviour
             AnimSystem.Move(effect, effect.transform.position, ainPos.position, 0.4f, InteType.InBack, false, (objs) =>
              {
                  AudioManager.Instance.PlaySFX("getDiamond");
-                 // The lambda captures the loop variable i, so it reads i's value when each move
-                 // finishes, not when it started.
-                 diamondText.text = (i + UserData.DiamondNumber).ToString();
+                 // Counts up from the diamonds held before the award, one per landed diamond.
+                 landed++;
+                 diamondText.text = (UserData.DiamondNumber - awardDiamond + landed).ToString();
                  GameObject fx = GetInstanceObject.GetInstance((GameObject)objs[0], "fx_sjs18");
                  fx.transform.SetParent(null);
                  Destroy((GameObject)objs[0]);
@@ -181,7 +182,7 @@ public class LevelTopPlayerInfoShow : MonoBehaviour
         if (isAnimRunning)
         {
             isAnimRunning = false;
-            diamondText.text = (UserData.DiamondNumber + awardDiamond).ToString();
+            diamondText.text = UserData.DiamondNumber.ToString();
 
             /**** 当前自己同服务器上的水晶数值有差异，要同步 ****/
             /**** 差异原因可能是网络不好，上发水晶数值失败导致的 ***/

@@ -19,6 +19,7 @@ public class ObjectPool : MonoBehaviour {
     }
 
     Dictionary<string, List<GameObject>> pool = new Dictionary<string, List<GameObject>>();
+    HashSet<GameObject> handedOut = new HashSet<GameObject>();
 
     /// <summary>
     /// A kept object of that name, made active; else a new one from the prefab; null when neither.
@@ -32,6 +33,7 @@ public class ObjectPool : MonoBehaviour {
                 if (obj != null) {
                     obj.transform.SetParent(null);
                     obj.SetActive(true);
+                    handedOut.Add(obj);
                     return obj;
                 }
             }
@@ -42,6 +44,7 @@ public class ObjectPool : MonoBehaviour {
         GameObject created = Instantiate(prefab);
         created.name = name;
         created.SetActive(true);
+        handedOut.Add(created);
         return created;
     }
 
@@ -57,6 +60,7 @@ public class ObjectPool : MonoBehaviour {
         if (obj == null) {
             return;
         }
+        handedOut.Remove(obj);
         obj.SetActive(false);
         obj.transform.SetParent(transform);
         List<GameObject> list;
@@ -66,6 +70,18 @@ public class ObjectPool : MonoBehaviour {
         }
         if (!list.Contains(obj)) {
             list.Add(obj);
+        }
+    }
+
+    /// <summary>
+    /// Takes back those of the objects that it handed out (their tweens stopped before the
+    /// callbacks that would have returned them).
+    /// </summary>
+    public void TakeBack(List<GameObject> objs) {
+        foreach (GameObject obj in objs) {
+            if (handedOut.Contains(obj)) {
+                destroy_usePool(obj);
+            }
         }
     }
 

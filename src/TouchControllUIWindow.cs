@@ -76,6 +76,7 @@ public class TouchControllUIWindow : UIWindowBase
         GemstonePiece_Text.gameObject.SetActive(false);
 
         isMonstorMadRun = false;
+        mapTips.showMadRun(false);
 
         // The player lookup is repeated in each branch. In the guide the tracked transform is the
         // guide object, not the multiplayer player.

@@ -71,8 +71,9 @@ public class HalloweenTests
         Assert.Contains("Page0/P2/Tile(Clone)/Lock", s[3]); // not shown on forest level 2
         Assert.Single(Regex.Matches(o, "sfx smallFire")); // not again on the next visit
         using var h = Seeded(9);
-        string[] t = Screens(Play(h, Open + "click Candle(Clone)[9]\nwait 2\n" + Swing));
-        Assert.Contains("[UnlockItemTipWindow]\n  Title \"Unlocked\"\n  Icon [image skin_1]\n  Name \"RoleSkin 1\"", t.Last());
+        string[] t = Screens(Play(h, Open + "click Candle(Clone)[9]\nwait 2\n" + Swing + "click UnlockItemTipWindow/Close\nclick Buttons/Exit\nwait 7\nclick Back\nwait 3\nscreen"));
+        Assert.Contains("[UnlockItemTipWindow]\n  Title \"Unlocked\"\n  Icon [image skin_1]\n  Name \"RoleSkin 1\"", t[1]);
+        Assert.Contains("Page0/P1/Tile(Clone)/Chosen", t[2]); // the top unlocked forest level, not forest level 10
         Assert.Contains("RoleSkin:1,TrailEffect:3,Head:1", File.ReadAllText(Path.Combine(h.Save, "PlayerPrefs.json")));
     }
 

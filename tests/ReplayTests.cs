@@ -58,6 +58,27 @@ public class ReplayTests
         Assert.Contains("[GameLevelChooseWindow]", s[3]);
     }
 
+    [Fact]
+    public void Job4_AHoldersRunWithADeathAndARevivePlaysToTheEnd()
+    {
+        using var holder = new Game();
+        using var g = new Game();
+        const string level6 = "wait 14\nclick Modes/Level\nwait 2\nclick Page(Clone)[0]/P1/Tile(Clone)\nwait 2\n";
+        foreach (var save in new[] { holder, g })
+        {
+            Seed(save, holder, save == g ? me : me + "h");
+            File.WriteAllText(Path.Combine(save.Save, "PlayerLevelData_player_TraditionalForest"),
+                "{\"list\":[" + string.Join(",", Enumerable.Range(0, 6).Select(i => "{\"levelID\":" + i + ",\"isPass\":" + (i < 5 ? "true" : "false") + "}")) + "]}");
+        }
+        // caught by the chomper, revived, then on to the end point
+        string o = holder.WithServer().Play(level6 + "click Play\nwait 2\n" + string.Concat(Enumerable.Repeat("down Forward\nwait 0.3\nup Forward\nwait 0.3\n", 5))
+            + "wait 2\nclick Revive\nwait 2.6\n" + string.Concat(Enumerable.Repeat("down Forward\nwait 0.3\nup Forward\nwait 0.5\n", 10)) + "wait 8", "--device " + me + "h");
+        Assert.Matches("BeAttacked(.|\n)*IntoEndPoint(.|\n)*UploadRecord ok", o);
+        string[] s = Screens(g.Play(level6 + "click Holder/Replay\nwait 25\nscreen", "--device " + me));
+        Assert.Contains("Pause/End/Replay", s[0]);
+        Assert.Contains("Pause/End/Exit", s[0]);
+    }
+
     static readonly FieldInfo MapInfo = typeof(MapManager).GetField("CurrentMapInfo", BindingFlags.NonPublic | BindingFlags.Instance);
 
     /// <summary>The maps built while the hero is carried 12000 units forward.</summary>

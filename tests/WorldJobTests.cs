@@ -8,20 +8,38 @@ using Xunit;
 /// <summary>The run's world played from the start (host/), and the mad run's rules in-process.</summary>
 public class WorldJobTests
 {
-    [Fact]
-    public void EndlessMonsterChasesAndCatchesAHeroHangingStill()
+    // a save: layout chosen, the first forest levels passed, the next open
+    static Game Passed(int levels)
     {
-        using var g = new Game();
+        var g = new Game();
         Directory.CreateDirectory(g.Save);
         File.WriteAllText(Path.Combine(g.Save, "PlayerPrefs.json"), "{\"operationModle\":0}");
         File.WriteAllText(Path.Combine(g.Save, "PlayerLevelData_player_TraditionalForest"),
-            "{\"list\":[" + string.Join(",", Enumerable.Range(0, 6).Select(i => "{\"levelID\":" + i + ",\"isPass\":" + (i < 5 ? "true" : "false") + "}")) + "]}");
+            "{\"list\":[" + string.Join(",", Enumerable.Range(0, levels + 1).Select(i => "{\"levelID\":" + i + ",\"isPass\":" + (i < levels ? "true" : "false") + "}")) + "]}");
+        return g;
+    }
+
+    [Fact]
+    public void EndlessMonsterChasesAndCatchesAHeroHangingStill()
+    {
+        using var g = Passed(5);
         string o = g.Play("wait 1\nclick Modes/Endless\nwait 1\nclick Start\nwait 2\ndown Forward\nwait 5\nscreen\nwait 4\nscreen\nwait 8\nscreen");
         string[] s = o.Split("== screen ==").Skip(1).ToArray();
         int[] dist = s.Take(2).Select(x => int.Parse(Regex.Match(x, "Bar/Distance \"(\\d+)m\"").Groups[1].Value)).ToArray();
         Assert.True(dist[0] > dist[1] && dist[1] > 0);          // the monster closes in
         Assert.Contains("PlayerDie", o);
         Assert.Contains("[DeathAndResurgenceWindow]", s[2]);
+    }
+
+    [Fact]
+    public void ARunAfterARunMeetsNoBulletLeftFromTheLastOne()
+    {
+        using var g = Passed(12);
+        // the same presses pass level 7 (a bullet in flight at its end) and then level 12
+        string run = "wait 2\nclick Play\nwait 2\n" + string.Concat(Enumerable.Repeat("down Forward\nwait 0.6\nup Forward\nwait 0.5\n", 9)) + "wait 8\nclick Buttons/Exit\nwait 3\n";
+        string o = g.Play("wait 14\nclick Modes/Level\nwait 2\nclick Page(Clone)[0]/P2/Tile(Clone)\n" + run + "click Page(Clone)[1]/P2/Tile(Clone)\n" + run);
+        Assert.Equal(2, Regex.Matches(o, "IntoEndPoint").Count);
+        Assert.DoesNotContain("PlayerDie", o);
     }
 
     [Fact]
