@@ -155,4 +155,16 @@ public class ServicesTests
             Until(() => hint == "loginoutFail");
         });
     }
+
+    [Fact]
+    public void Job9_IPhoneStoreShowsThePluginPricesAndNotPaidKeepsDiamonds()
+    {
+        using var g = new Game().WithServer();
+        Environment.SetEnvironmentVariable("STANDIN_PLATFORM", "IPhonePlayer");
+        string o;
+        try { o = Play(g, Login + "click DiamondShop\nwait 1\nclick diamond_300\nwait 1\nscreen"); }
+        finally { Environment.SetEnvironmentVariable("STANDIN_PLATFORM", null); }
+        foreach (string line in new[] { "IOSPay.RecivePriceInfo(diamond_300|$4.99)", "IOSPay.UserCancelledBuy(", "IABPayManager: not paid" }) Assert.Contains(line, o);
+        foreach (string part in new[] { "diamond_300/Price \"$4.99\"", "Text \"Not paid: your diamonds are unchanged\"", "Top/Diamonds \"110\"" }) Assert.Contains(part, Screens(o)[0]);
+    }
 }

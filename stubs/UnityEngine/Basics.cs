@@ -63,7 +63,8 @@ namespace UnityEngine
         public static string dataPath { get; internal set; } = ".";
         public static string persistentDataPath { get; internal set; } = ".";
         public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        /// <summary>The device's platform: this stand-in's setting STANDIN_PLATFORM (a RuntimePlatform name), default Android.</summary>
+        public static RuntimePlatform platform { get { return Enum.TryParse(Environment.GetEnvironmentVariable("STANDIN_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.Android; } }
         /// <summary>The device language; the host can set another.</summary>
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
