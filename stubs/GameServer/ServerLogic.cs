@@ -172,14 +172,7 @@ namespace GameServer
                         return Give(p, found, reply);
                     }
                 case Purchase:
-                    {
-                        // The diamonds of each product the game sells; a purchase needs its receipt.
-                        var goods = new Dictionary<string, int> { ["diamond_60"] = 60, ["diamond_300"] = 300, ["diamond_980"] = 980 };
-                        if (!goods.TryGetValue(Str(msg["productId"]) ?? "", out int bought) || string.IsNullOrEmpty(Str(msg["receipt"]))) return "bad purchase";
-                        p.diamonds += bought;
-                        s.Send(new JsonObject { ["MC"] = DiamondRewards, ["award"] = bought, ["diamond"] = p.diamonds });
-                        return null;
-                    }
+                    return "receipt not checked";     // a stand-in cannot check a receipt: no purchase passes
                 default:
                     return "unknown message";
             }
