@@ -4,7 +4,6 @@
 // SDKManager.OnLoginResult on a later frame), DataEye's DCTracking and java.util.HashMap.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
@@ -67,12 +66,6 @@ public static class AndroidPlugins
                 map.TryGetValue(args[0], out var previous);
                 map[args[0]] = args[1];
                 return previous;
-            case "get":
-                return map.TryGetValue(args[0], out var value) ? value : null;
-            case "size":
-                return map.Count;
-            case "toString":
-                return "{" + string.Join(", ", map.Select(p => p.Key + "=" + p.Value)) + "}";
             default:
                 return null;
         }

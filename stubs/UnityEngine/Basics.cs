@@ -16,15 +16,12 @@ namespace UnityEngine
         public static void Log(object message) { Write(LogType.Log, message, null); }
         public static void Log(object message, Object context) { Write(LogType.Log, message, null); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, null); }
         public static void LogError(object message) { Write(LogType.Error, message, null); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message, null); }
         public static void LogException(Exception exception)
         {
             string stack = exception.StackTrace == null ? null : string.Join("\n", exception.StackTrace.Split('\n').Where(l => !l.Contains("System.Reflection.")).Select(l => l.TrimEnd()));
             Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, stack);
         }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
 
         static void Write(LogType type, object message, string stack)
         {
@@ -142,8 +139,6 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }

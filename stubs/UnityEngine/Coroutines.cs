@@ -1,6 +1,6 @@
 // Stand-in for Unity's coroutine scheduler: yield null, WaitForSeconds (scaled time),
-// WaitForSecondsRealtime and other custom yields, WaitForEndOfFrame, WaitForFixedUpdate, nested
-// IEnumerators and waiting on another Coroutine.
+// WaitForSecondsRealtime and other custom yields, WaitForEndOfFrame, nested IEnumerators and
+// waiting on another Coroutine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,12 +9,11 @@ namespace UnityEngine.StandIn
 {
     internal static class Coroutines
     {
-        internal enum Phase { Update, Fixed, EndOfFrame }
+        internal enum Phase { Update, EndOfFrame }
 
         class Routine
         {
             public MonoBehaviour owner;
-            public IEnumerator root;
             public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public Coroutine handle;
             public Phase phase;
@@ -37,17 +36,11 @@ namespace UnityEngine.StandIn
                 handle.done = true;
                 return handle;
             }
-            var r = new Routine { owner = owner, root = e, handle = handle };
+            var r = new Routine { owner = owner, handle = handle };
             r.stack.Push(e);
             routines.Add(r);
             Advance(r);
             return handle;
-        }
-
-        internal static void Stop(MonoBehaviour owner, Coroutine c, IEnumerator e)
-        {
-            foreach (var r in routines.ToArray())
-                if (r.owner == (object)owner && ((c != null && r.handle == c) || (e != null && r.root == e))) Finish(r);
         }
 
         internal static void StopAll(MonoBehaviour owner)
@@ -95,7 +88,6 @@ namespace UnityEngine.StandIn
                 object y = top.Current;
                 if (y is WaitForSeconds w) { r.until = Time.time + w.seconds; return; }
                 if (y is WaitForEndOfFrame) { r.phase = Phase.EndOfFrame; return; }
-                if (y is WaitForFixedUpdate) { r.phase = Phase.Fixed; return; }
                 if (y is Coroutine c) { if (c.done) continue; r.waitOn = c; return; }
                 if (y is CustomYieldInstruction cy) { if (!cy.keepWaiting) continue; r.waitCustom = cy; return; }
                 if (y is AsyncOperation op) { if (op.isDone) continue; r.waitOp = op; return; }

@@ -214,10 +214,6 @@ namespace UnityEngine.StandIn
         {
             invokes.RemoveAll(e => e.target == (object)mb && (method == null || e.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Any(e => e.target == (object)mb && e.method == method);
-        }
 
         /// <summary>Runs an action on a later frame, after at least this many real seconds.</summary>
         public static void RunLater(Action action, float delaySeconds = 0f)
@@ -255,7 +251,6 @@ namespace UnityEngine.StandIn
                 fixedAccumulator -= Time.fixedDeltaTime;
                 foreach (var mb in Live()) if (mb.started) Messages.Call(mb, "FixedUpdate", null);
                 Physics2D.Simulate(Time.fixedDeltaTime);
-                Coroutines.Resume(Coroutines.Phase.Fixed);
             }
 
             Input.BeginFrame();

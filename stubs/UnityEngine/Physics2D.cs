@@ -1,5 +1,5 @@
 // Stand-in for Unity's 2D physics: rigidbodies with gravity, velocity and forces, box and circle
-// colliders (axis-aligned), trigger and collision messages, and raycasts. A plain physics, not
+// colliders (axis-aligned), trigger messages, and raycasts. A plain physics, not
 // Box2D: enough for the game's scripts to run as they would.
 using System;
 using System.Collections.Generic;
@@ -14,18 +14,14 @@ namespace UnityEngine
     {
         [SerializeField] Vector2 m_Velocity;
         [SerializeField] float m_GravityScale = 1f;
-        [SerializeField] float m_Drag;
         [SerializeField] bool m_IsKinematic;
         [SerializeField] bool m_FreezeRotation;
 
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
         public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
-        public float drag { get { return m_Drag; } set { m_Drag = value; } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
         public bool freezeRotation { get { return m_FreezeRotation; } set { m_FreezeRotation = value; } }
-        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             if (m_IsKinematic) return;
@@ -38,7 +34,6 @@ namespace UnityEngine
         [SerializeField] bool m_IsTrigger;
         [SerializeField] Vector2 m_Offset;
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
         public Vector2 Center { get { return transform.TransformPoint(m_Offset); } }
         public abstract Bounds bounds { get; }
@@ -66,30 +61,18 @@ namespace UnityEngine
         public override Bounds bounds { get { float r = WorldRadius; return new Bounds(Center, new Vector3(2 * r, 2 * r, 0)); } }
     }
 
-    public class Collision2D
-    {
-        public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-    }
-
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public struct LayerMask
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Player", "Map" };
         public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
         public static int GetMask(params string[] layerNames)
         {
@@ -101,13 +84,10 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~4;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
 
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             Vector2 d = direction.normalized;
@@ -168,7 +148,6 @@ namespace UnityEngine
                 if (!b.isKinematic)
                 {
                     v += gravity * b.gravityScale * dt;
-                    if (b.drag > 0) v *= 1f / (1f + b.drag * dt);
                     b.velocity = v;
                 }
                 Transform t = b.transform;
@@ -210,21 +189,20 @@ namespace UnityEngine
 
         static void Send(Collider2D a, Collider2D b, bool trigger, string suffix)
         {
-            string name = (trigger ? "OnTrigger" : "OnCollision") + suffix;
-            Deliver(a, b, name, trigger);
-            Deliver(b, a, name, trigger);
+            if (!trigger) return;   // no script handles OnCollision*
+            Deliver(a, b, "OnTrigger" + suffix);
+            Deliver(b, a, "OnTrigger" + suffix);
         }
 
-        static void Deliver(Collider2D self, Collider2D other, string name, bool trigger)
+        static void Deliver(Collider2D self, Collider2D other, string name)
         {
             if (!self) return;
-            object arg = trigger ? (object)other : new Collision2D { collider = other };
             var targets = new List<GameObject> { self.gameObject };
             var rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
             foreach (var go in targets)
                 foreach (var c in go.components.ToArray())
-                    if (c is MonoBehaviour mb && mb.isActiveAndEnabled) Messages.Call(mb, name, new[] { arg });
+                    if (c is MonoBehaviour mb && mb.isActiveAndEnabled) Messages.Call(mb, name, new object[] { other });
         }
 
         static bool Overlap(Collider2D a, Collider2D b, out Vector2 push)

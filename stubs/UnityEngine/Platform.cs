@@ -70,7 +70,6 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) { Dispatch(methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { return Cast<T>(Dispatch(methodName, args)); }
         public void CallStatic(string methodName, params object[] args) { Dispatch(methodName, args); }
         public FieldType GetStatic<FieldType>(string fieldName) { return Cast<FieldType>(Dispatch("get_" + fieldName, null)); }
         static T Cast<T>(object o) { return o is T t ? t : default(T); }

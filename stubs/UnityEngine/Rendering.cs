@@ -56,7 +56,6 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         [SerializeField] float m_StartLifetime = 5f;
-        [SerializeField] bool m_PlayOnAwake = true;
         bool playing;
         public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
         public bool isPlaying { get { return playing && gameObject.activeInHierarchy; } }
@@ -79,7 +78,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         string state;
-        public float speed { get; set; } = 1f;
         public void Play(string stateName) { state = stateName; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
@@ -88,9 +86,7 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         [SerializeField] float m_OrthographicSize = 5f;
-        [SerializeField] bool m_Orthographic = true;
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -114,14 +110,9 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] bool m_Loop;
-        [SerializeField] float m_Volume = 1f;
-        bool playing;
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public bool isPlaying { get { return playing; } }
-        public void Play() { playing = m_Clip != null; }
-        public void Stop() { playing = false; }
+        public void Play() { }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static readonly string[] textExt = { ".json", ".txt", ".bytes", ".xml", ".csv" };
 
         internal static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
@@ -46,13 +45,8 @@ namespace UnityEngine
             string baseName = Path.Combine(Root, path.Replace('\\', '/'));
             Object asset = null;
             if (File.Exists(baseName + ".prefab")) asset = PrefabLoader.Load(File.ReadAllText(baseName + ".prefab"), path);
-            else if (textExt.Any(e => File.Exists(baseName + e)))
-            {
-                string file = baseName + textExt.First(e => File.Exists(baseName + e));
-                asset = new TextAsset(File.ReadAllText(file)) { m_Name = Path.GetFileName(path) };
-            }
+            else if (File.Exists(baseName + ".json")) asset = new TextAsset(File.ReadAllText(baseName + ".json")) { m_Name = Path.GetFileName(path) };
             else if (File.Exists(baseName + ".png")) asset = Texture2D.FromPng(File.ReadAllBytes(baseName + ".png"), Path.GetFileName(path));
-            else if (new[] { ".wav", ".ogg", ".mp3" }.Any(e => File.Exists(baseName + e))) asset = new AudioClip { m_Name = Path.GetFileName(path) };
             if (asset != null) cache[path] = asset;
             return asset;
         }
@@ -70,7 +64,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public event Action<AsyncOperation> completed;
         internal void Finish() { isDone = true; completed?.Invoke(this); }
     }
@@ -87,7 +80,6 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { m_Text = text; }
         public string text { get { return m_Text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
         public override string ToString() { return m_Text; }
     }
 
@@ -128,10 +120,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class AudioClip : Object
-    {
-        public float length { get { return 1f; } }
-    }
+    public sealed class AudioClip : Object { }
 }
 
 namespace UnityEngine.StandIn
