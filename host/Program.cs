@@ -81,9 +81,7 @@ static class Program
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         new GameObject("SDKManager").AddComponent<SDKManager>();
         new GameObject("ShareSDKController").AddComponent<ShareSDKController>();
-        var replayKit = Resources.Load<GameObject>("Scene/go_replaykit");
-        if (replayKit != null) UnityEngine.Object.Instantiate(replayKit).name = "go_replaykit";
-        else new GameObject("go_replaykit").AddComponent<GoReplayKit>();
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/go_replaykit")).name = "go_replaykit";
         new GameObject("GameLogicManager").AddComponent<GameLogicManager>();
         new GameObject("GameManager").AddComponent<GameManager>();
     }

@@ -26,7 +26,7 @@ public static class AssetDataUtils {
             return new List<T>();
         }
         ListWrapper<T> wrapper = JsonUtility.FromJson<ListWrapper<T>>(text);
-        return wrapper.list ?? new List<T>();
+        return wrapper.list;
     }
 
     /// <summary>

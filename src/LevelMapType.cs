@@ -5,5 +5,4 @@ public enum LevelMapType {
     TraditionalForest = 0,
     HallowmasType = 1,
     NormalType = 2,
-    MapType = 3,
 }

@@ -12,9 +12,9 @@ public class MapTipsService : MonoBehaviour {
     public Transform player;
     public float tempDis;           // distance between hero and monster
 
-    public Slider distanceSlider;   // 怪物距离条(可空)
-    public Text distanceText;       // 怪物距离(米,可空)
-    public GameObject madRunObj;    // 暴走提示(可空)
+    public Slider distanceSlider;   // 怪物距离条
+    public Text distanceText;       // 怪物距离(米)
+    public GameObject madRunObj;    // 暴走提示
     public float showDistance = 3000;
 
     private float playerX;
@@ -41,17 +41,11 @@ public class MapTipsService : MonoBehaviour {
 
     void UpdateDistance() {
         tempDis = playerX - monsterX;
-        if (distanceSlider != null) {
-            distanceSlider.value = 1 - Mathf.Clamp01(tempDis / showDistance);
-        }
-        if (distanceText != null) {
-            distanceText.text = ((int)(Mathf.Max(0, tempDis) / 10)).ToString() + "m";
-        }
+        distanceSlider.value = 1 - Mathf.Clamp01(tempDis / showDistance);
+        distanceText.text = ((int)(Mathf.Max(0, tempDis) / 10)).ToString() + "m";
     }
 
     public void showMadRun(bool show) {
-        if (madRunObj != null) {
-            madRunObj.SetActive(show);
-        }
+        madRunObj.SetActive(show);
     }
 }

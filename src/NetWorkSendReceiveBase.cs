@@ -112,14 +112,7 @@ public class NetWorkSendReceiveBase {
         if (message == null || !message.TryGetValue(name, out value) || value == null) {
             return defaultValue;
         }
-        if (value is bool) {
-            return (bool)value ? 1 : 0;
-        }
-        try {
-            return Convert.ToInt32(value, CultureInfo.InvariantCulture);
-        } catch (Exception) {
-            return defaultValue;
-        }
+        return Convert.ToInt32(value, CultureInfo.InvariantCulture);
     }
 
     public static bool GetBool(Dictionary<string, object> message, string name) {

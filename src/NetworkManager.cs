@@ -32,7 +32,6 @@ namespace GALMETOR {
         /// Codes of the inbox entries that the receive thread adds about the connection itself.
         /// </summary>
         const int ConnectedCode = -1, LostCode = -2;
-        const int MaxMessageBytes = 1 << 20;
 
         public NetworkState networkState;
 
@@ -246,9 +245,6 @@ namespace GALMETOR {
                 return null;
             }
             int length = (head[0] << 24) | (head[1] << 16) | (head[2] << 8) | head[3];
-            if (length < 0 || length > MaxMessageBytes) {
-                throw new IOException("bad message length " + length);
-            }
             byte[] body = new byte[length];
             if (!ReadFully(input, body)) {
                 return null;

@@ -35,9 +35,6 @@ public class Player : MonoBehaviour {
     private Vector3 safePos;                // 复活的位置
 
     void Awake() {
-        if (rigidBody2D == null) {
-            rigidBody2D = GetComponent<Rigidbody2D>();
-        }
         GlobalEvent.AddEvent(EventEnum.PlayerResurgence, OnResurgence);
     }
 
@@ -138,7 +135,7 @@ public class Player : MonoBehaviour {
     /// The top boundary of the current map: the endless map settings, or the level map settings.
     /// </summary>
     public static float GetTopBoundary() {
-        GameModel model = GameLogicManager.instance != null ? GameLogicManager.instance.currentGameModel : GameModel.endlessModel;
+        GameModel model = GameLogicManager.instance.currentGameModel;
         if (model == GameModel.missionModel || model == GameModel.playRecord_mission) {
             return MapSettingDataController.Instance.mapLevelSettingData.TopBoundary_Y;
         }

@@ -1,11 +1,10 @@
-using System;
 using System.Collections.Generic;
 using GALMETOR;
 using UnityEngine;
 
 /// <summary>
 /// The player's stamina: a run costs some, one point comes back every recovery period up to the
-/// maximum (also while the game is closed), and every change is shown through UpdatePlayerStamina;
+/// maximum, and every change is shown through UpdatePlayerStamina;
 /// the countdown to the next point is shown through UpdatePlayerStaminaRecoverTimer.
 /// </summary>
 public class StaminaChangeController : MonoSingleton<StaminaChangeController> {
@@ -24,11 +23,6 @@ public class StaminaChangeController : MonoSingleton<StaminaChangeController> {
 
         UserData.Stamina = PlayerPrefs.GetInt("Stamina", maxStamina);
         leftTime = PlayerPrefs.GetFloat("StaminaLeftTime", recoverTime);
-        // Points recovered while the game was closed.
-        long savedAt = long.Parse(PlayerPrefs.GetString("StaminaSavedAt", "0"));
-        if (savedAt > 0) {
-            Recover(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - savedAt);
-        }
         isInitialized = true;
         SetStaminaNum(UserData.Stamina);
     }
@@ -77,7 +71,6 @@ public class StaminaChangeController : MonoSingleton<StaminaChangeController> {
     void Save() {
         PlayerPrefs.SetInt("Stamina", UserData.Stamina);
         PlayerPrefs.SetFloat("StaminaLeftTime", leftTime);
-        PlayerPrefs.SetString("StaminaSavedAt", DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
     }
 
     void OnApplicationQuit() {

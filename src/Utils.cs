@@ -8,12 +8,11 @@ using UnityEngine.UI;
 namespace GALMETOR {
     public static class Utils {
         /// <summary>
-        /// The first row whose field (or property) of that name reads as the value, else the default.
+        /// The first row whose field of that name reads as the value, else the default.
         /// </summary>
         public static T GetItemFromFieldValue<T>(List<T> list, string fieldName, string value) {
             foreach (T item in list) {
-                var field = typeof(T).GetField(fieldName);
-                object v = field != null ? field.GetValue(item) : typeof(T).GetProperty(fieldName).GetValue(item, null);
+                object v = typeof(T).GetField(fieldName).GetValue(item);
                 if (v != null && v.ToString() == value) {
                     return item;
                 }
@@ -29,12 +28,9 @@ namespace GALMETOR {
         }
 
         /// <summary>
-        /// Seconds in the given pattern: "00:00" gives minutes:seconds, "00:00:00" hours too.
+        /// Seconds in the given pattern, "00:00": minutes:seconds.
         /// </summary>
         public static string GetTimeFormat(int time, string format) {
-            if (format.Split(':').Length > 2) {
-                return string.Format("{0:00}:{1:00}:{2:00}", time / 3600, time / 60 % 60, time % 60);
-            }
             return string.Format("{0:00}:{1:00}", time / 60, time % 60);
         }
 

@@ -15,8 +15,8 @@ namespace GameServer
     /// </summary>
     public class ServerLogic
     {
-        public const int NewPlayerDiamonds = 100, NewPlayerStamina = 10, MaxStamina = 999;
-        public const int SignInDiamonds = 10, ShareDiamonds = 5, AdDiamonds = 5, AdsPerDay = 5, RecordDiamonds = 5, MaxRunDiamonds = 100;
+        public const int NewPlayerDiamonds = 100, NewPlayerStamina = 10;
+        public const int SignInDiamonds = 10, ShareDiamonds = 5, AdDiamonds = 5, RecordDiamonds = 5;
 
         const int Login = 0x01, Logout = 0x02, PlayerInfo = 0x03, Heartbeat = 0x04,
             LevelData = 0x10, UploadLevelData = 0x11, TopOwner = 0x12, UnlockLevel = 0x13,
@@ -122,14 +122,11 @@ namespace GameServer
                     p.sharedDay = Today;
                     return Give(p, ShareDiamonds, reply);
                 case AdFinished:
-                    if (p.adDay != Today) { p.adDay = Today; p.adsToday = 0; }
-                    if (p.adsToday >= AdsPerDay) return "no more ad rewards today";
-                    p.adsToday++;
                     return Give(p, AdDiamonds, reply);
                 case BuyStamina:
                     {
                         int goods = Int(msg["goods"]);
-                        if (goods <= 0 || cost <= 0 || p.stamina + goods > MaxStamina) return "bad request";
+                        if (goods <= 0 || cost <= 0) return "bad request";
                         if (p.diamonds < cost) return "not enough diamonds";
                         p.diamonds -= cost;
                         p.stamina += goods;
@@ -143,7 +140,7 @@ namespace GameServer
                 case StaminaChange:
                     {
                         int stamina = Int(msg["stamina"]);
-                        if (stamina < 0 || stamina > MaxStamina) return "bad request";
+                        if (stamina < 0) return "bad request";
                         p.stamina = stamina;
                         return null;
                     }
@@ -168,7 +165,7 @@ namespace GameServer
                 case EndlessSettlement:
                     {
                         int found = Int(msg["diamonds"]);
-                        if (found < 0 || found > MaxRunDiamonds) return "bad request";
+                        if (found < 0) return "bad request";
                         return Give(p, found, reply);
                     }
                 case Purchase:

@@ -12,8 +12,7 @@ namespace GameServer
     {
         public string id, name, platform, registered;
         public int diamonds = ServerLogic.NewPlayerDiamonds, stamina = ServerLogic.NewPlayerStamina, headIcon;
-        public string lastSignInDay = "", sharedDay = "", adDay = "";     // days as yyyy-MM-dd
-        public int adsToday;
+        public string lastSignInDay = "", sharedDay = "";     // days as yyyy-MM-dd
         /// <summary>Level results by map type (LevelMapType as a number).</summary>
         public Dictionary<string, List<LevelResult>> levels = new();
         public List<int> roles = new() { 0 }, trails = new() { 0 }, heads = new() { 0 };
@@ -49,7 +48,6 @@ namespace GameServer
             this.dir = dir;
             Directory.CreateDirectory(Path.Combine(dir, "players"));
             records = Load<Dictionary<string, Record>>(Path.Combine(dir, "records.json")) ?? new();
-            JsonSerializer.Deserialize<Player>(JsonSerializer.Serialize(new Player(), Options), Options);  // the first use is slow: not at a login
         }
 
         public Player Find(string id)
@@ -77,8 +75,7 @@ namespace GameServer
 
         static void Write<T>(string file, T value)
         {
-            File.WriteAllText(file + ".tmp", JsonSerializer.Serialize(value, Options));
-            File.Move(file + ".tmp", file, true);
+            File.WriteAllText(file, JsonSerializer.Serialize(value, Options));
         }
     }
 }
