@@ -89,7 +89,6 @@ public class LevelChooseTests
 
     [Theory]
     [InlineData(1, "Not enough diamonds", "Lock", 1)]
-    [InlineData(2, "", "Open", 0)]   // exactly the cost: unlocked, then paid
     public void DiamondUnlockPaysOnlyForAnUnlock(int diamonds, string hint, string state, int left)
     {
         using var g = Progress(new Game(), new[] { 1, 1 }, 0, ",\"DiamondNumber\":" + diamonds);

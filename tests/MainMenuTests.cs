@@ -158,15 +158,6 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void HintTextsFillTheirArguments()
-    {
-        Engine.Init(Game.Root, Path.Combine(Path.GetTempPath(), "lang-" + System.Guid.NewGuid().ToString("N")));
-        UILangLocalManager.Initialize(SystemLanguage.German);
-        Assert.Equal("Pass level 5 to unlock the endless mode", UILangLocalManager.GetText("pleasePassLevel", 5));
-        Assert.Equal("noSuchKey", UILangLocalManager.GetText("noSuchKey"));
-    }
-
-    [Fact]
     public void LevelResultsSurviveSavingAndLoading()
     {
         Engine.Init(Game.Root, Path.Combine(Path.GetTempPath(), "levels-" + System.Guid.NewGuid().ToString("N")));

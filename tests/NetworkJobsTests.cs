@@ -125,7 +125,7 @@ public class NetworkJobsTests
     {
         using var g = new Game().WithServer();
         string output = g.Play("wait 14");
-        Assert.True(output.IndexOf("Heartbeat stopped") < output.IndexOf("NetworkManager: connection closed"));
+        Assert.InRange(output.IndexOf("Heartbeat stopped"), 0, output.IndexOf("NetworkManager: connection closed"));
         string[] log = ServerLog(g).TrimEnd().Split('\n');
         Assert.Contains(log, line => line.EndsWith(Me + " 0x04 ok"));
         Assert.EndsWith(Me + " 0x02 ok", log[log.Length - 2]);

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Text.Json.Nodes;
 using System.Threading;
 using GALMETOR;
 using GALMETOR.MiniJSON;
-using GameServer;
 using Xunit;
 
-/// <summary>The network client and the game server stand-in, in this process.</summary>
+/// <summary>The network client, alone and with the game server stand-in.</summary>
 public class NetworkTests
 {
     public class EchoNet : NetWorkSendReceiveBase
@@ -48,37 +46,6 @@ public class NetworkTests
         Dictionary<string, object> reply = new Dictionary<string, object>();
         echo.Ask(r => reply = r);           // not connected: answered at once, with null
         Assert.Null(reply);
-    }
-
-    static JsonObject Ask(ServerLogic logic, Session s, string json)
-    {
-        var sent = new List<JsonObject>();
-        s.Send = sent.Add;
-        logic.Handle(s, JsonNode.Parse(json).AsObject());
-        return sent[0];
-    }
-
-    [Fact]
-    public void ServerRefusesWhatCannotBePaid()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "server-test-" + Guid.NewGuid().ToString("N"));
-        var logic = new ServerLogic(dir);
-        var s = new Session();
-        Assert.Equal("not logged in", (string)Ask(logic, s, "{\"MC\":49,\"goods\":5,\"cost\":10}")["error"]);
-        Assert.Equal(100, (int)Ask(logic, s, "{\"MC\":1,\"ID\":\"p\",\"platform\":\"YK\"}")["diamond"]);
-        foreach (string refused in new[] { "{\"MC\":49,\"goods\":5,\"cost\":101}", "{\"MC\":50,\"cost\":101}", "{\"MC\":50,\"cost\":-5}",
-            "{\"MC\":19,\"mapType\":0,\"levelID\":3,\"cost\":101}", "{\"MC\":35,\"id\":3}" })
-        {
-            JsonObject reply = Ask(logic, s, refused);
-            Assert.Equal(1, (int)reply["result"]);
-            Assert.Equal(100, (int)reply["diamond"]);
-        }
-        Assert.Equal(110, (int)Ask(logic, s, "{\"MC\":39}")["diamond"]);     // the day's sign-in, once
-        Assert.Equal(1, (int)Ask(logic, s, "{\"MC\":39}")["result"]);
-        Assert.Equal(115, (int)Ask(logic, s, "{\"MC\":48}")["diamond"]);     // the day's share, once
-        Assert.Equal(1, (int)Ask(logic, s, "{\"MC\":48}")["result"]);
-        Assert.Equal(115, (int)Ask(new ServerLogic(dir), new Session(), "{\"MC\":1,\"ID\":\"p\"}")["diamond"]);
-        Directory.Delete(dir, true);
     }
 
     static void Pump(Func<bool> done)

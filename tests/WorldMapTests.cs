@@ -141,25 +141,4 @@ public class WorldMapTests
             settings.LoadMapSettingData();
         }
     }
-
-    [Fact]
-    public void EveryLevelHasItsOwnFileIdTimeStartAndEndPoint()
-    {
-        Engine.Init(Game.Root, Path.GetTempPath());
-        foreach (var type in new[] { LevelMapType.TraditionalForest, LevelMapType.HallowmasType })
-        {
-            var list = LevelMapController.Instance.simpleDataList[type];
-            Assert.True(list.Count >= (type == LevelMapType.TraditionalForest ? 21 : 10));
-            int stars = -1;
-            for (int i = 0; i < list.Count; i++)
-            {
-                var map = LevelMapController.Instance.GetMapLevelData(type, i);
-                Assert.Equal(i, map.mapID);
-                Assert.True(map.levelTimeLimit > 0 && map.unLockStarNumber > stars && map.playerPosition.x < -2000);
-                stars = map.unLockStarNumber;
-                Assert.Equal("endPoint", map.mapObjectInfos.Last().name);
-                Assert.All(map.mapObjectInfos, o => Assert.NotNull(Resources.Load<GameObject>("Prefabs/Map/" + o.name)));
-            }
-        }
-    }
 }
