@@ -66,9 +66,7 @@ public class ReplayTests
         const string level6 = "wait 14\nclick Modes/Level\nwait 2\nclick Page(Clone)[0]/P1/Tile(Clone)\nwait 2\n";
         foreach (var save in new[] { holder, g })
         {
-            Seed(save, holder, save == g ? me : me + "h");
-            File.WriteAllText(Path.Combine(save.Save, "PlayerLevelData_player_TraditionalForest"),
-                "{\"list\":[" + string.Join(",", Enumerable.Range(0, 6).Select(i => "{\"levelID\":" + i + ",\"isPass\":" + (i < 5 ? "true" : "false") + "}")) + "]}");
+            Seed(save, holder, save == g ? me : me + "h").WithForestLevelsPassed(5);
         }
         // caught by the chomper, revived, then on to the end point
         string o = holder.WithServer().Play(level6 + "click Play\nwait 2\n" + string.Concat(Enumerable.Repeat("down Forward\nwait 0.3\nup Forward\nwait 0.3\n", 5))

@@ -30,8 +30,7 @@ public class RunWindowsTests
         string players = Path.Combine(g.Save, "server", "players");
         Directory.CreateDirectory(players);
         File.WriteAllText(Path.Combine(g.Save, "PlayerPrefs.json"), "{\"operationModle\":0}");
-        if (passed) File.WriteAllText(Path.Combine(g.Save, "PlayerLevelData_player_TraditionalForest"),
-            "{\"list\":[" + string.Join(",", Enumerable.Range(0, 6).Select(i => "{\"levelID\":" + i + ",\"isPass\":" + (i < 5 ? "true" : "false") + "}")) + "]}");
+        if (passed) g.WithForestLevelsPassed(5);
         if (diamonds >= 0) File.WriteAllText(Path.Combine(players, "YK_" + dev + ".json"),
             "{\"id\":\"YK_" + dev + "\",\"diamonds\":" + diamonds + ",\"lastSignInDay\":\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"}");
         return diamonds >= 0 ? g.WithServer() : g;

@@ -9,15 +9,7 @@ using Xunit;
 public class WorldJobTests
 {
     // a save: layout chosen, the first forest levels passed, the next open
-    static Game Passed(int levels)
-    {
-        var g = new Game();
-        Directory.CreateDirectory(g.Save);
-        File.WriteAllText(Path.Combine(g.Save, "PlayerPrefs.json"), "{\"operationModle\":0}");
-        File.WriteAllText(Path.Combine(g.Save, "PlayerLevelData_player_TraditionalForest"),
-            "{\"list\":[" + string.Join(",", Enumerable.Range(0, levels + 1).Select(i => "{\"levelID\":" + i + ",\"isPass\":" + (i < levels ? "true" : "false") + "}")) + "]}");
-        return g;
-    }
+    static Game Passed(int levels) { return new Game().WithPrefs("\"operationModle\":0").WithForestLevelsPassed(levels); }
 
     [Fact]
     public void EndlessMonsterChasesAndCatchesAHeroHangingStill()

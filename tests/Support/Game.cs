@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 
 /// <summary>
@@ -50,6 +51,15 @@ public sealed class Game : IDisposable
     {
         Directory.CreateDirectory(Save);
         File.WriteAllText(Path.Combine(Save, "PlayerPrefs.json"), "{" + members + "}");
+        return this;
+    }
+
+    /// <summary>A returning player: the first forest levels passed, the next one open.</summary>
+    public Game WithForestLevelsPassed(int levels)
+    {
+        Directory.CreateDirectory(Save);
+        File.WriteAllText(Path.Combine(Save, "PlayerLevelData_player_TraditionalForest"), "{\"list\":[" + string.Join(",",
+            Enumerable.Range(0, levels + 1).Select(i => "{\"levelID\":" + i + ",\"isPass\":" + (i < levels ? "true" : "false") + "}")) + "]}");
         return this;
     }
 
