@@ -111,7 +111,7 @@ public class LevelTopPlayerInfoShow : MonoBehaviour
 
         //增加水晶
         float waitTime = 0.15f;
-        int landed = 0;
+        int held = UserData.DiamondNumber, landed = 0;
         for (int i = 0; i < awardDiamond; i++)
         {
             GameObject effect = GetInstanceObject.GetInstance(DiamonParent, "fx_diamond");
@@ -120,9 +120,9 @@ public class LevelTopPlayerInfoShow : MonoBehaviour
             AnimSystem.Move(effect, effect.transform.position, ainPos.position, 0.4f, InteType.InBack, false, (objs) =>
              {
                  AudioManager.Instance.PlaySFX("getDiamond");
-                 // Counts up from the diamonds held before the award, one per landed diamond.
+                 // Counts up from the diamonds held when they start, one per landed diamond.
                  landed++;
-                 diamondText.text = (UserData.DiamondNumber - awardDiamond + landed).ToString();
+                 diamondText.text = (held + landed).ToString();
                  GameObject fx = GetInstanceObject.GetInstance((GameObject)objs[0], "fx_sjs18");
                  fx.transform.SetParent(null);
                  Destroy((GameObject)objs[0]);
@@ -139,6 +139,7 @@ public class LevelTopPlayerInfoShow : MonoBehaviour
 
 
         }
+        while (landed < awardDiamond) yield return null;
 
         /**** 当前自己同服务器上的水晶数值有差异，要同步 ****/
         /**** 差异原因可能是网络不好，上发水晶数值失败导致的 ***/
@@ -182,7 +183,7 @@ public class LevelTopPlayerInfoShow : MonoBehaviour
         if (isAnimRunning)
         {
             isAnimRunning = false;
-            diamondText.text = UserData.DiamondNumber.ToString();
+            diamondText.text = (UserData.DiamondNumber + awardDiamond).ToString();
 
             /**** 当前自己同服务器上的水晶数值有差异，要同步 ****/
             /**** 差异原因可能是网络不好，上发水晶数值失败导致的 ***/

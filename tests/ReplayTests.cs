@@ -31,10 +31,12 @@ public class ReplayTests
     public void Job1_TakingARecordUploadsTheRunAndShowsTheAward()
     {
         using var g = new Game();
-        string[] s = Screens(Seed(g, g, me).WithServer().Play(Pass, "--device " + me));
+        // the level map looked at every 0.04 s while the award's diamonds land
+        string[] s = Screens(Seed(g, g, me).WithServer().Play(Pass.Replace("Exit\nwait 3\n", "Exit\n" + string.Concat(Enumerable.Repeat("wait 0.04\nscreen\n", 100))), "--device " + me));
         Assert.Contains("Record [image newRecord]", s[0]);
-        Assert.Contains("Holder/Name \"" + me + "\"", s[1]);
-        Assert.Contains("Holder/Award/Num \"X5\"", s[1]);
+        Assert.Contains("Holder/Name \"" + me + "\"", s[^1]);
+        Assert.Contains("Holder/Award/Num \"X5\"", s[^1]);
+        Assert.Equal("100 101 102 103 104 105", string.Join(" ", s.SelectMany(t => t.Split("Top/Diamonds \"").Skip(1)).Select(t => t.Split('"')[0]).Distinct()));
         string file = Path.Combine(g.Save, "server", "replays", "YK_" + me, "0_0.json");
         Assert.Equal(8, JsonUtility.FromJson<PlaybackController.RecordFile>(File.ReadAllText(file)).operations.Count(o => o.operaType == OperaType.Shoot));
     }
