@@ -11,10 +11,10 @@ public class AddFriendWindow : UIWindowBase
     private List<GameObject> uiItem = new List<GameObject>();
 
     /// <summary>
-    /// Subscribes once at init but unsubscribes on every hide, so after the first hide the window
-    /// gets no more list updates.
+    /// Subscribes on every show and unsubscribes on every hide, so only a shown window gets list
+    /// updates.
     /// </summary>
-    public override void Initialize()
+    protected override void OnShowWindow()
     {
         GlobalEvent.AddEvent(EventEnum.UpdateAddFriendCharacter, UpdateAddFriendCharacter);
     }

@@ -150,6 +150,7 @@ public class GameLogicManager : MonoBehaviour {
         isFinishMission = false;
         GameData.GetCoinNum = 0;
         GameData.GetDiamondNum = 0;
+        GameData.HighScore = 0;
         GameData.MadRunAward = 0;
         GameData.TimeCost = 0;
         GameData.unlockItem = null;
@@ -716,21 +717,25 @@ public class GameLogicManager : MonoBehaviour {
         data = new TheadEvent();
         data.type = type;
         data.args = args;
-        // List.Add is not thread-safe. Calls from other threads share this list with
-        // dispatchTheadEvent on the main thread without a lock.
-        eventList.Add(data);
+        // Calls from other threads share this list with dispatchTheadEvent on the main thread, so
+        // both lock it.
+        lock (eventList) {
+            eventList.Add(data);
+        }
     }
 
     /// <summary>
     /// 在主线程分发子线程中接收到的事件
     /// </summary>
     public void dispatchTheadEvent() {
-        for (int i = 0; i < eventList.Count; i++) {
-            GlobalEvent.DispatchEvent(eventList[i].type, eventList[i].args);
+        lock (eventList) {
+            for (int i = 0; i < eventList.Count; i++) {
+                GlobalEvent.DispatchEvent(eventList[i].type, eventList[i].args);
+            }
+            // Handlers that queue new events during dispatch lose them at this Clear, unless they
+            // were added within the loop range.
+            eventList.Clear();
         }
-        // Handlers that queue new events during dispatch lose them at this Clear, unless they were
-        // added within the loop range.
-        eventList.Clear();
     }
 
     /// <summary>

@@ -260,13 +260,13 @@ public class GoReplayKit : MonoBehaviour
         main_live_btn.transform.gameObject.SetActive(is_recode == 0);
 
 
-        // Idle shows the sub_stop pair and active shows the sub_start pair; is_live picks record
+        // Idle shows the sub_start pair and active shows the sub_stop pair; is_live picks record
         // versus live within each pair.
-        sub_stop_btn.transform.gameObject.SetActive(is_recode == 0 && is_live == 0);
-        sub_stop_live_btn.transform.gameObject.SetActive(is_recode == 0 && is_live == 5);
+        sub_stop_btn.transform.gameObject.SetActive(is_recode == 4 && is_live == 0);
+        sub_stop_live_btn.transform.gameObject.SetActive(is_recode == 4 && is_live == 5);
 
-        sub_start_btn.transform.gameObject.SetActive(is_recode == 4 && is_live == 0);
-        sub_start_live_btn.transform.gameObject.SetActive(is_recode == 4 && is_live == 5);
+        sub_start_btn.transform.gameObject.SetActive(is_recode == 0 && is_live == 0);
+        sub_start_live_btn.transform.gameObject.SetActive(is_recode == 0 && is_live == 5);
         sub_mic_btn.transform.gameObject.SetActive(is_mic == 6);
         sub_no_mic_btn.transform.gameObject.SetActive(is_mic == 0);
         main_start_btn.transform.gameObject.SetActive(is_recode == 0) ;

@@ -158,8 +158,8 @@ public class MapManager : MonoBehaviour
             go.transform.SetParent(transform);
             luoShiList.Add(go);
         }
-        // Every call adds rocks to luoShiList, and each delayed hideLuoShi returns all of them to
-        // the pool, including any added by a later call.
+        // Every call adds rocks to luoShiList, and each delayed hideLuoShi returns the oldest
+        // luoShiCount of them, the rocks of its own call, to the pool.
         Invoke("hideLuoShi", 10);
     }
 	/// <summary>
@@ -167,11 +167,11 @@ public class MapManager : MonoBehaviour
 	/// </summary>
 	void hideLuoShi()
     {
-        for (int i = 0; i < luoShiList.Count; i++)
+        for (int i = 0; i < luoShiCount; i++)
         {
             ObjectPool.instance.destroy_usePool(luoShiList[i]);
         }
-        luoShiList.Clear();
+        luoShiList.RemoveRange(0, luoShiCount);
     }
 
     public void removeObj(GameObject go)
@@ -364,8 +364,9 @@ public class MapManager : MonoBehaviour
     {
         GameObject sceneItem = ObjectPool.instance.CreateInstance(null, getRandomMidScence(DataTmp));
         sceneItem.transform.SetParent(DataTmp.midCreatParent);
-        // New tiles fade in over BGChangeTime, whatever the current style.
-        AnimSystem.AlphaTo(sceneItem, 0, 1, BGChangeTime);
+        // New tiles of the current style fade in over BGChangeTime; those of other styles stay
+        // hidden.
+        AnimSystem.AlphaTo(sceneItem, 0, DataTmp.MapType == CurrentMapStyle ? 1 : 0, BGChangeTime);
         if (isFirst)
         {
             DataTmp.midScenceList.Add(sceneItem.gameObject);

@@ -120,8 +120,8 @@ public class ScriptData
 	{
 		//获取类的所有对象
 		Type type = classObj.GetType();
-		//获取所有字段
-		System.Reflection.FieldInfo[] fieldsInfo = type.GetFields();
+		//获取所有实例字段(常量和静态字段不属于对象)
+		System.Reflection.FieldInfo[] fieldsInfo = type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
 		//类名
 		this.ScriptName = type.FullName;
 		ScriptValue valueTemp = null;
@@ -154,9 +154,9 @@ public class ScriptData
 	public void SetValue(object classObj)
 	{
 		//使用反射机制
-		Type type = Type.GetType(ScriptName);//使名称空间类名反射为类
-		//获取所有字段
-		System.Reflection.FieldInfo[] fieldsInfo = type.GetFields();
+		Type type = FindType(ScriptName);//使名称空间类名反射为类
+		//获取所有实例字段(常量和静态字段不能写)
+		System.Reflection.FieldInfo[] fieldsInfo = type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
 		for (int i = 0; i < fieldsInfo.Length; i++)
 		{
 			for (int j = 0; j < scriptValues.Count; j++)
@@ -165,7 +165,13 @@ public class ScriptData
 				// stored value.
 				if (scriptValues[j].variableType == VariableType.Field && fieldsInfo[i].Name == scriptValues[j].variableName)
 				{
-					fieldsInfo[i].SetValue(classObj, scriptValues[j].GetValue());
+					object value = scriptValues[j].GetValue();
+					// An empty list comes back as null, so a new empty list of the field's type is set.
+					if (value == null && (scriptValues[j].isClassList || scriptValues[j].isValueList))
+					{
+						value = Activator.CreateInstance(fieldsInfo[i].FieldType);
+					}
+					fieldsInfo[i].SetValue(classObj, value);
 				}
 			}
 		}
@@ -188,6 +194,23 @@ public class ScriptData
 				Debug.LogError(e);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The type of this full name in any loaded assembly (the game's, the engine's...); null if
+	/// there is none.
+	/// </summary>
+	public static Type FindType(string fullName)
+	{
+		foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+		{
+			Type type = assembly.GetType(fullName);
+			if (type != null)
+			{
+				return type;
+			}
+		}
+		return null;
 	}
 }
 /// <summary>
@@ -292,9 +315,9 @@ public class ScriptValue
 			System.Reflection.PropertyInfo p = type.GetProperty("Count");//字段
 			int count = (int)p.GetValue(variableValue, null);
             System.Reflection.MethodInfo methodgetItemInfo = type.GetMethod("get_Item",System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);//方法
-			// Class elements are captured as nested ScriptData JSON, and all other elements as
-			// ScriptValue JSON.
-			if (typeTemp.IsClass)
+			// Class elements are captured as nested ScriptData JSON, and all other elements
+			// (strings too) as ScriptValue JSON.
+			if (typeTemp.IsClass && typeTemp != typeof(string))
 			{
 				isClassList = true;
 				this.classListDataStr = new List<string>();
@@ -323,7 +346,8 @@ public class ScriptValue
 				}
 			}
 		}
-		else if (type.IsClass && typeof(List<>).Name != type.Name)
+		// Any other class or struct (a colour, a rotation...) is captured field by field.
+		else if ((type.IsClass || type.IsValueType) && typeof(List<>).Name != type.Name)
 		{
 			isClass = true;
 			ScriptData dataTemp = new ScriptData();
@@ -358,7 +382,7 @@ public class ScriptValue
 		else if(isEnum)
 		{
 			//获取类型
-			Type type = Type.GetType(this.variableValueType, true, true);
+			Type type = ScriptData.FindType(this.variableValueType);
 			//如果没有枚举
 			if(type == null)
 			{
@@ -385,20 +409,20 @@ public class ScriptValue
 		else if (isClassList)
 		{
 			// An empty list comes back as null, because the element type is read from the first
-			// item.
+			// item; ScriptData.SetValue then sets an empty list of the field's type.
 			if (this.classListDataStr.Count > 0)
 			{
 				ScriptData dataTemp = JsonUtility.FromJson<ScriptData>(this.classListDataStr[0]);
 				Type gtype = typeof(List<>);
 				// The list type comes from the first element, so mixed element types only work if
 				// each fits that type.
-				Type t = gtype.MakeGenericType(Type.GetType(dataTemp.ScriptName));
+				Type t = gtype.MakeGenericType(ScriptData.FindType(dataTemp.ScriptName));
 				retObj = Activator.CreateInstance(t);
 				System.Reflection.MethodInfo m = retObj.GetType().GetMethod("Add", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
 				for (int i = 0; i < this.classListDataStr.Count; i++)
 				{
 					dataTemp = JsonUtility.FromJson<ScriptData>(this.classListDataStr[i]);
-					object classObj = Activator.CreateInstance(Type.GetType(dataTemp.ScriptName));
+					object classObj = Activator.CreateInstance(ScriptData.FindType(dataTemp.ScriptName));
 					dataTemp.SetValue(classObj);
 					m.Invoke(retObj, new object[] { classObj });
 				}
@@ -410,7 +434,7 @@ public class ScriptValue
 			{
 				ScriptValue dataTemp = JsonUtility.FromJson<ScriptValue>(this.valueListDataStr[0]);
 				Type gtype = typeof(List<>);
-				Type t = gtype.MakeGenericType(Type.GetType(dataTemp.variableValueType));
+				Type t = gtype.MakeGenericType(ScriptData.FindType(dataTemp.variableValueType));
 				retObj = Activator.CreateInstance(t);
 				System.Reflection.MethodInfo m = retObj.GetType().GetMethod("Add", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);//方法
 				for (int i = 0; i < this.valueListDataStr.Count; i++)
@@ -423,7 +447,7 @@ public class ScriptValue
 		else if (isClass)
 		{
 			ScriptData dataTemp = JsonUtility.FromJson<ScriptData>(this.classDataStr);
-			retObj = Activator.CreateInstance(Type.GetType(dataTemp.ScriptName));
+			retObj = Activator.CreateInstance(ScriptData.FindType(dataTemp.ScriptName));
 			dataTemp.SetValue(retObj);
 		}
 		return retObj;

@@ -70,6 +70,13 @@ public class MapUtils{
         for (int i = 0; i < scripts.Length; i++)
         {
             MonoBehaviour script = scripts[i];
+            // A component whose script is missing comes back as null here, so it is logged and
+            // skipped, as ChangeMonoBehaviourScripts does.
+            if (script == null)
+            {
+                Debug.Log("Miss Script : " + mapObject.name);
+                continue;
+            }
             Type scriptType = script.GetType();
             // MapObject is skipped because it only holds the info itself and is re-added on
             // rebuild.
@@ -281,7 +288,7 @@ public class MapUtils{
         {
             ResourcesManager.Instance.LoadResourcesDataAsync(mapPrefabsPath + "/" + nameList[i],(data)=>
             {
-                if(data.MemoryData != null)
+                if(data != null && data.MemoryData != null)
                 {
                     tempObjs.Add(data.MemoryData as GameObject);
                 }

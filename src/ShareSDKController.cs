@@ -34,7 +34,7 @@ public class ShareSDKController : MonoBehaviour  {
         Instance = this;
         ssdk = this.gameObject.GetComponent<ShareSDK>() as ShareSDK;
         // Handlers are assigned with "=", so any handler added earlier is dropped. The share-retry
-        // lambdas that TryShareMessage adds with "+=" stay attached until Awake runs again.
+        // handler that TryShareMessage adds with "+=" removes itself on the next auth result.
         ssdk.authHandler = new ShareSDK.EventHandler(OnAuthResultHandler);
         ssdk.shareHandler = new ShareSDK.EventHandler(OnShareResultHandler);
         ssdk.showUserHandler = new ShareSDK.EventHandler(OnGetUserInfoResultHandler);
@@ -174,20 +174,20 @@ public class ShareSDKController : MonoBehaviour  {
             return false;
         }
 
-        // This flag makes the lambda below share at most once per call, even though the lambda
-        // stays subscribed to authHandler.
+        // This flag makes the handler below share at most once per call.
         isTryShareMessage = true;
         if (platformType != platform)
         {
-            // The lambda is added after Authorize is called. A result delivered before it is
+            // The handler is added after Authorize is called. A result delivered before it is
             // attached would not trigger the share.
             Authorize(platform, false);
-            // Each call adds one more lambda. A later successful auth runs all of them, but the
-            // flag lets only the first one share. Failures still show one hint per attached
-            // lambda.
-            ssdk.authHandler +=
+            // The handler hears only the next auth result, then removes itself, so a later login
+            // auth neither shares nor shows a share-fail hint.
+            ShareSDK.EventHandler onAuth = null;
+            onAuth =
                 (int reqID, ResponseState state, PlatformType type1, Hashtable result) =>
                 {
+                    ssdk.authHandler -= onAuth;
                     if (state == ResponseState.Success)
                     {
                         if (isTryShareMessage)
@@ -201,6 +201,7 @@ public class ShareSDKController : MonoBehaviour  {
                         GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "shareFail");
                     }
                 };
+            ssdk.authHandler += onAuth;
         }
         else
         {
@@ -353,7 +354,8 @@ public class ShareSDKController : MonoBehaviour  {
             print("get friend list result :");
             print(MiniJSON.jsonEncode(result));
             content = content + "OnGetFriendsResultHandler: " + MiniJSON.jsonEncode(result);
-            // If "users" is missing or not a list, the loop throws and an empty list is published.
+            // If "users" is missing or not a list, or an entry lacks a field, the loop throws and
+            // the error is logged; nothing is published.
             List<object> users = result["users"] as List<object>;
             List<CharacterDataItem> userList = new List<CharacterDataItem>();
             try {
@@ -365,11 +367,12 @@ public class ShareSDKController : MonoBehaviour  {
                     data.headIcon = t["profile_image_url"].ToString();
                     userList.Add(data);
                 }
+                // Publishes the whole list on every successful result; each page replaces the
+                // previous one.
+                AddFriendsData.GetFriendsList = userList;
             }catch (Exception e) {
                 Debug.LogError(e);
             }
-            // Publishes the list on every successful result; each page replaces the previous one.
-            AddFriendsData.GetFriendsList = userList;
         }
 
         if (state == ResponseState.Fail)

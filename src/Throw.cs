@@ -37,6 +37,8 @@ public class Throw : MonoBehaviour
 
     void Reset()
     {
+        n_throwForce = 10;
+        n_throwAngles = 45;
         Init();
     }
 
@@ -97,8 +99,6 @@ public class Throw : MonoBehaviour
     /// 组件重置时调用（比如说刚刚生成这个组件时</summary>
     void Init()
     {
-        n_throwForce = 10;
-        n_throwAngles = 45;
         n_scaleX = this.transform.localScale.x;
         // The pull time scales with force, so the pull speed stays the same. For example, force 10
         // gives 10 × 0.05 = 0.5 s.

@@ -240,17 +240,18 @@ public class TouchControllUIWindow : UIWindowBase
             // fillAmount is the fraction of time left. For example, 30 s left of a 60 s limit
             // gives 0.5.
             if (GameData.levelMapModelInfo != null)
+            {
                 timeImage.fillAmount = GameLogicManager.instance.levelTimer.LeftCountTime / GameData.levelMapModelInfo.levelTimeLimit;
 
-            UpdateLeftLeafs();
+                UpdateLeftLeafs();
+            }
         }
     }
 
     private void UpdateLeftLeafs()
     {
-        // Uses the same left/limit ratio as the fill bar. It is only reached from UpdateLeftLeafs,
-        // which assumes levelMapModelInfo is non-null even though the caller's null check above
-        // covers only the fill.
+        // Uses the same left/limit ratio as the fill bar. It is only reached from UpdateLevelTimer,
+        // inside the same levelMapModelInfo null check as the fill.
         n_leftLeafs = GameLogicManager.instance.GetStarNumber((GameLogicManager.instance.levelTimer.LeftCountTime / GameData.levelMapModelInfo.levelTimeLimit));
 
         for (int i = 0; i < c_allLeafsNum; i++)

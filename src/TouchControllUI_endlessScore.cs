@@ -30,7 +30,7 @@ public class TouchControllUI_endlessScore : MonoBehaviour
         m_lowScoreImage.gameObject.SetActive(true);
         m_newScoreImage.gameObject.SetActive(false);
         m_topScore.gameObject.SetActive(true);
-        // Primes the labels with the stored high score before any score event arrives.
+        // Primes the labels with the run's score (0 at its start) before any score event arrives.
         UpdateUIScore(GameData.HighScore);
     }
 
@@ -47,8 +47,8 @@ public class TouchControllUI_endlessScore : MonoBehaviour
         m_nowScore.text = nowScore.ToString();
         m_topScore.text = UserData.HighScore.ToString();
 
-        // Once beaten, the best-score label stays hidden. The FX and sound play only once per
-        // component lifetime, because runOnceNewScoreFX is never reset.
+        // While beaten, the best-score label is hidden. The FX and sound play once each time the
+        // score goes past the stored high score; a score not past it (a new run) resets them.
         if (nowScore > UserData.HighScore)
         {
             m_lowScoreImage.gameObject.SetActive(false);
@@ -69,6 +69,7 @@ public class TouchControllUI_endlessScore : MonoBehaviour
         else
         {
             m_topScore.gameObject.SetActive(true);
+            runOnceNewScoreFX = false;
         }
 
         if (GameLogicManager.instance.currentGameModel == GameModel.playRecord_endless || GameLogicManager.instance.currentGameModel == GameModel.playRecord_mission)

@@ -122,8 +122,8 @@ public class laster : MonoBehaviour {
     void ShootOneTime()
     {
         n_nowPointID++;
-        // The index wraps over the count of set points, but points are stored by slot. If Pos1 is
-        // zero, slot 0 is still used.
+        // The index wraps over the count of set points, which UpdateEndPoints stores in order from
+        // slot 0.
         if (n_nowPointID >= n_endPointNum) { n_nowPointID = 0; }
 
         if (IsCirculationEnd())//每一轮的最后一个激光点发射时执行
@@ -210,27 +210,27 @@ public class laster : MonoBehaviour {
         if(Pos1!=Vector3.zero)
         {
             n_endPointNum++;
-            endPoints[0] = Pos1;
+            endPoints[n_endPointNum - 1] = Pos1;
         }
         if (Pos2 != Vector3.zero)
         {
             n_endPointNum++;
-            endPoints[1] = Pos2;
+            endPoints[n_endPointNum - 1] = Pos2;
         }
         if (Pos3 != Vector3.zero)
         {
             n_endPointNum++;
-            endPoints[2] = Pos3;
+            endPoints[n_endPointNum - 1] = Pos3;
         }
         if (Pos4 != Vector3.zero)
         {
             n_endPointNum++;
-            endPoints[3] = Pos4;
+            endPoints[n_endPointNum - 1] = Pos4;
         }
         if (Pos5 != Vector3.zero)
         {
             n_endPointNum++;
-            endPoints[4] = Pos5;
+            endPoints[n_endPointNum - 1] = Pos5;
         }
     }
 
@@ -357,6 +357,7 @@ public class laster : MonoBehaviour {
 
     void OnDrawGizmos()
     {//绘制辅助线
+        if (tran_head == null) { Init(); }
         UpdateEndPoints();
         v3_From = tran_head.position;
         Gizmos.color = Color.red;

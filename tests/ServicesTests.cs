@@ -106,10 +106,18 @@ public class ServicesTests
     {
         InProcess(() =>
         {
-            new GameObject("ShareSDKController").AddComponent<ShareSDKController>().Authorize(PlatformType.QQ, true);
+            var share = new GameObject("ShareSDKController").AddComponent<ShareSDKController>();
+            share.Authorize(PlatformType.QQ, true);
             Until(() => UserData.ID == "QQ_20001");
             UIManager.Instance.OpenWindow<AddFriendWindow>();
             Until(() => UserInput.ScreenText().Contains("Item(Clone)[2]/Name \"SharePlayer Friend 3\""));
+            // a share on another platform signs in there first; its handler goes once it has heard
+            UserData.IsShared = true;   // the day's reward taken: no reward request outlives this test
+            bool shared = false;
+            GlobalEvent.AddEvent(EventEnum.ShareSuccess, a => shared = true);
+            share.TryShareMessage("shot.png", "WeChat", GameModel.endlessModel);
+            Until(() => shared);
+            Assert.Single(share.GetComponent<ShareSDK>().authHandler.GetInvocationList());
         });
     }
 
@@ -138,6 +146,25 @@ public class ServicesTests
         Assert.Equal(2, Count(o, "no active object at RecMain/RecRecord"));
         Assert.Contains("[LevelPassWindow]", o);
         Assert.DoesNotContain("[Exception]", o);
+    }
+
+    [Fact]
+    public void RecordMenuOffersStartWhileIdleAndStopWhileRecording()
+    {
+        Engine.Init(Game.Root, Path.GetTempPath());
+        var kit = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/go_replaykit")).GetComponent<GoReplayKit>();
+        kit.is_available = 1;   // a device with ReplayKit
+        try
+        {
+            UserInput.Click("RecOpen");
+            UserInput.Click("RecMain/RecRecord");
+            Engine.Step();
+            Assert.Equal(new[] { true, false }, new[] { kit.sub_start_btn.gameObject.activeInHierarchy, kit.sub_stop_btn.gameObject.activeInHierarchy });
+            kit.is_recode = 4;      // the Started event
+            kit.update_btns();
+            Assert.Equal(new[] { false, true }, new[] { kit.sub_start_btn.gameObject.activeInHierarchy, kit.sub_stop_btn.gameObject.activeInHierarchy });
+        }
+        finally { UnityEngine.Object.DestroyImmediate(kit.gameObject); }
     }
 
     [Fact]

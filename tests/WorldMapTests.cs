@@ -1,13 +1,30 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>The hazards of the map pieces on the hero, and the map editor helpers.</summary>
 public class WorldMapTests
 {
+    /// <summary>A piece whose script is set before it wakes, as a designer sets it in the inspector.</summary>
+    static T Tuned<T>(string piece, Vector3 pos, Action<T> tune) where T : Component
+    {
+        var holder = new GameObject("holder");
+        holder.SetActive(false);
+        var made = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Map/" + piece), holder.transform);
+        made.transform.position = pos;
+        T script = made.GetComponentInChildren<T>(true);
+        tune(script);
+        holder.SetActive(true);
+        return script;
+    }
+
     [Fact]
     public void ThrowPullsTheHeroToItsCentreAndThrowsIt()
     {
@@ -20,6 +37,16 @@ public class WorldMapTests
         Assert.False(w.Hero.rigidBody2D.isKinematic);
         Assert.Equal(353.6f, w.Hero.rigidBody2D.velocity.x, 0);          // 45 degrees, force 10 x 50
         Assert.True(w.Hero.rigidBody2D.velocity.y > 250);
+
+        // a launcher tuned to 90 degrees and force 20 pulls for 1 s and throws straight up
+        w.Hero.transform.position = new Vector3(2000, 690, 0);
+        w.Hero.rigidBody2D.velocity = Vector2.zero;
+        Tuned<Throw>("throw", new Vector3(2060, 690, 0), t => { t.n_throwForce = 20; t.n_throwAngles = 90; });
+        w.Run(0.7f);
+        Assert.True(w.Hero.rigidBody2D.isKinematic);
+        w.Run(0.5f);
+        Assert.Equal(0, w.Hero.rigidBody2D.velocity.x, 0);
+        Assert.True(w.Hero.rigidBody2D.velocity.y > 800);
     }
 
     [Fact]
@@ -45,6 +72,16 @@ public class WorldMapTests
         w.Run(0.6f);
         Assert.False(w.Hero.isLive);
         Assert.NotNull(GameObject.Find("fx_laster01"));                   // AttackColliderFX
+    }
+
+    [Fact]
+    public void ALaserWithOnlyItsSecondPointFiresAtThatPoint()
+    {
+        using var w = new World();
+        Tuned<laster>("laser", new Vector3(-200, 1300, 0), l => { l.Pos2 = new Vector3(-600, 650, 0); l.n_lifeTime = 0.5f; l.n_aniTime = 0.2f; });
+        w.Hero.transform.position = new Vector3(-400, 955, 0);          // halfway along the beam
+        w.Run(1.4f);
+        Assert.False(w.Hero.isLive);
     }
 
     [Fact]
@@ -108,6 +145,29 @@ public class WorldMapTests
         MapUtils.LoadMapBackground(new List<string> { "bg_far", "bg_near_0" }, backgrounds);
         Engine.Step();
         Assert.Equal(2, backgrounds.Count);
+    }
+
+    public class Kinds
+    {
+        public const int Most = 3;
+        public List<string> names = new List<string>();
+        public List<Vector3> points = new List<Vector3>();
+        public EventTriggerType trigger;
+        public Color tint;
+        public PersistentCall call;
+        public List<int> none = new List<int>();
+    }
+
+    [Fact]
+    public void FieldsOfEveryKindAreSavedAndRestored()
+    {
+        var a = new Kinds { names = { "a", "b" }, points = { new Vector3(1, 2, 3) }, trigger = EventTriggerType.PointerUp, tint = new Color(0.5f, 0.25f, 1, 1), call = new PersistentCall { methodName = "Button_play" } };
+        var data = new ScriptData();
+        data.Initialize(a);
+        var b = new Kinds { none = null };
+        JsonUtility.FromJson<ScriptData>(JsonUtility.ToJson(data)).SetValue(b);
+        Assert.Equal(new object[] { "a b", new Vector3(1, 2, 3), EventTriggerType.PointerUp, a.tint, "Button_play", 0 },
+            new object[] { string.Join(" ", b.names), Assert.Single(b.points), b.trigger, b.tint, b.call.methodName, b.none.Count });
     }
 
     [Fact]
