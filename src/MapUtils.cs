@@ -156,9 +156,8 @@ public class MapUtils{
             for (int i = 0; i < scriptDatas.Length; i++)
             {
                 ScriptData scriptData = scriptDatas[i];
-                // ScriptName must resolve through Type.GetType, usually as an assembly-qualified
-                // or same-assembly full name.
-                Type scriptType = Type.GetType(scriptData.ScriptName);
+                // ScriptName is a full name, found in any loaded assembly as SetValue finds it.
+                Type scriptType = ScriptData.FindType(scriptData.ScriptName);
                 MonoBehaviour script = obj.AddComponent(scriptType) as MonoBehaviour;
                 scriptData.SetValue(script);
             }
