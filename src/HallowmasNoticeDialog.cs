@@ -30,7 +30,7 @@ public class HallowmasNoticeDialog : MonoBehaviour
     /// Guards Open so the open animation runs only once per instance; Close does not reset it, so
     /// later Open calls do nothing.
     /// </summary>
-    private bool b_seed = false;
+    private bool b_opened = false;
 
     private List<PlayerHeadIconConfig> headconfs = new List<PlayerHeadIconConfig>();
     private List<PlayerSkinInfoConfig> skinConfs = new List<PlayerSkinInfoConfig>();
@@ -78,10 +78,10 @@ public class HallowmasNoticeDialog : MonoBehaviour
 
     public void Open()
     {
-        if (!b_seed)
+        if (!b_opened)
         {
             gameObject.SetActive(true);
-            b_seed = true;
+            b_opened = true;
             aniUI = new AniUIOpen01();
             aniUI.Initialize(go_black, n_toColor,
                          go_lightBG, v3_bgFrom, v3_bgTo,

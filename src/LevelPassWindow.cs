@@ -163,8 +163,8 @@ public class LevelPassWindow : UIWindowBase
 
         //通过时长分布统计
         float time = levalData.useTime / 100f;
-        float time2 = 50;
-        string time3 = "40s-50s";
+        float lastBucketLimit = 50;
+        string lastBucketLabel = "40s-50s";
 
         // Maps 1 to 3 use a wider last bucket (40s to 60s) than the others (40s to 50s). Times at
         // or above the upper bound log no distribution event at all.
@@ -172,8 +172,8 @@ public class LevelPassWindow : UIWindowBase
             GameData.levelMapModelInfo.mapID == 2 ||
             GameData.levelMapModelInfo.mapID == 3)
         {
-            time2 = 60;
-            time3 = "40s-1min";
+            lastBucketLimit = 60;
+            lastBucketLabel = "40s-1min";
         }
 
         if (time < 20)
@@ -186,10 +186,10 @@ public class LevelPassWindow : UIWindowBase
             DCEvent.onEvent(GameData.levelMapModelInfo.mapID.ToString() + " 通过时间分布20-40s");
             SDKManager.Instance.LogEvent("通过时间分布20-40s", GameData.levelMapModelInfo.mapID.ToString());
         }
-        else if (time < time2)
+        else if (time < lastBucketLimit)
         {
-            DCEvent.onEvent(GameData.levelMapModelInfo.mapID.ToString() + " 通过时间分布" + time3);
-            SDKManager.Instance.LogEvent("通过时间分布" + time3, GameData.levelMapModelInfo.mapID.ToString());
+            DCEvent.onEvent(GameData.levelMapModelInfo.mapID.ToString() + " 通过时间分布" + lastBucketLabel);
+            SDKManager.Instance.LogEvent("通过时间分布" + lastBucketLabel, GameData.levelMapModelInfo.mapID.ToString());
         }
 
         //上传关卡数据

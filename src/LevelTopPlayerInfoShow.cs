@@ -123,10 +123,10 @@ public class LevelTopPlayerInfoShow : MonoBehaviour
                  // Counts up from the diamonds held when they start, one per landed diamond.
                  landed++;
                  diamondText.text = (held + landed).ToString();
-                 GameObject fx = GetInstanceObject.GetInstance((GameObject)objs[0], "fx_sjs18");
-                 fx.transform.SetParent(null);
+                 GameObject landFx = GetInstanceObject.GetInstance((GameObject)objs[0], "fx_sjs18");
+                 landFx.transform.SetParent(null);
                  Destroy((GameObject)objs[0]);
-                 Destroy(fx, 0.5f);
+                 Destroy(landFx, 0.5f);
              }, effect);
 
             yield return new WaitForSeconds(waitTime);

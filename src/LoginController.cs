@@ -71,10 +71,10 @@ public class LoginController {
 
 		PlayerHeadIconNet PHIN = GALMETOR.NetworkManager.Instance.GetMessageController<PlayerHeadIconNet>();
 		PHIN.GetUnlockHeadIcon();
-		PlayerHeadIconNet playerIconInfo = GALMETOR.NetworkManager.Instance.GetMessageController<PlayerHeadIconNet>();
+		PlayerHeadIconNet headIconNet = GALMETOR.NetworkManager.Instance.GetMessageController<PlayerHeadIconNet>();
 		// The locally stored head icon index is pushed to the server after every login.
 		int index = PlayerPrefs.GetInt("HeadIconUse", 0);
-		playerIconInfo.UseHeadIcon(index, null);
+		headIconNet.UseHeadIcon(index, null);
 
 		TrailChangeNet TCN = GALMETOR.NetworkManager.Instance.GetMessageController<TrailChangeNet>();
 		TCN.GetUnlockRoleInfo();

@@ -311,13 +311,13 @@ public class ScriptValue
 		{
 			variableValueType = type.Name;//值类型的变化
 			Type[] types = type.GetGenericArguments();//获得对应的值类型
-			Type typeTemp = types[0];
+			Type elementType = types[0];
 			System.Reflection.PropertyInfo p = type.GetProperty("Count");//字段
 			int count = (int)p.GetValue(variableValue, null);
             System.Reflection.MethodInfo methodgetItemInfo = type.GetMethod("get_Item",System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);//方法
 			// Class elements are captured as nested ScriptData JSON, and all other elements
 			// (strings too) as ScriptValue JSON.
-			if (typeTemp.IsClass && typeTemp != typeof(string))
+			if (elementType.IsClass && elementType != typeof(string))
 			{
 				isClassList = true;
 				this.classListDataStr = new List<string>();

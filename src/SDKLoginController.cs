@@ -6,8 +6,8 @@ public class SDKLoginController
 {
     public static void Login() {
         // The "SDKLoginType" setting picks Google Play or Huawei; any other value starts no login.
-        SDKLoginType sw = (SDKLoginType)(int)Singleton<SettingConfigController>.Instance.GetData("SDKLoginType").GetValue();
-        if (sw == SDKLoginType.GooglePlay)
+        SDKLoginType loginType = (SDKLoginType)(int)Singleton<SettingConfigController>.Instance.GetData("SDKLoginType").GetValue();
+        if (loginType == SDKLoginType.GooglePlay)
         {
            
             Debug.Log("loginType " + SDKLoginType.GooglePlay);
@@ -18,7 +18,7 @@ public class SDKLoginController
             PlayGamesPlatform.Activate();
             GameCenterService.getLogin(LoginInfoCallBack);
         }
-        else if (sw == SDKLoginType.HuaWei_InTouch)
+        else if (loginType == SDKLoginType.HuaWei_InTouch)
         {
             InTouchSDKManager.Instance.Init(LoginInfoCallBack);
         }

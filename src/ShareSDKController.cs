@@ -185,7 +185,7 @@ public class ShareSDKController : MonoBehaviour  {
             // auth neither shares nor shows a share-fail hint.
             ShareSDK.EventHandler onAuth = null;
             onAuth =
-                (int reqID, ResponseState state, PlatformType type1, Hashtable result) =>
+                (int reqID, ResponseState state, PlatformType type, Hashtable result) =>
                 {
                     ssdk.authHandler -= onAuth;
                     if (state == ResponseState.Success)
@@ -223,11 +223,11 @@ public class ShareSDKController : MonoBehaviour  {
         string text = UILangLocalManager.GetText("shareText", GameData.HighScore);
         if (gameModel == GameModel.missionModel)
         {
-            // useTime is in hundredths of a second, e.g. 12345 gives s = 2 and m = 3. The result
+            // useTime is in hundredths of a second, e.g. 12345 gives 2 minutes and 3 seconds. The result
             // text shows whole minutes and whole seconds, and the level number is shown 1-based.
-            int s = GameData.levalResultData.useTime/6000;
-            int m = (GameData.levalResultData.useTime%6000)/100;
-            text = UILangLocalManager.GetText("shareTextLevel", s, m, GameData.levalResultData.levelID+1);
+            int minutes = GameData.levalResultData.useTime/6000;
+            int seconds = (GameData.levalResultData.useTime%6000)/100;
+            text = UILangLocalManager.GetText("shareTextLevel", minutes, seconds, GameData.levalResultData.levelID+1);
         }
         msg.SetText(text);
         msg.SetImageUrl(shareImg.URL);

@@ -67,21 +67,21 @@ public class Shoot : MonoBehaviour
 
     void ShootOneTime()
     {
-        GameObject shooter = ObjectPool.instance.getInstance(go_shooter.name, go_shooter);//创建子弹
+        GameObject bullet = ObjectPool.instance.getInstance(go_shooter.name, go_shooter);//创建子弹
         // The clone carries this script too, so it is disabled to stop bullets from shooting
         // bullets.
-        shooter.transform.GetComponent<Shoot>().enabled = false;//关闭子弹的发射控制
-        AnimSystem.Move(shooter, v3_from, V3_to, n_flyTime, InteType.Default, false,
+        bullet.transform.GetComponent<Shoot>().enabled = false;//关闭子弹的发射控制
+        AnimSystem.Move(bullet, v3_from, V3_to, n_flyTime, InteType.Default, false,
             delegate (object[] o)//子弹移动到位后删除
             {
-                ObjectPool.instance.destroy_usePool(shooter);
+                ObjectPool.instance.destroy_usePool(bullet);
                 // Also stops the looping rotation started below.
-                AnimSystem.StopAnim(shooter, false);
+                AnimSystem.StopAnim(bullet, false);
             }
             );
-        if (n_rotaLoopTime > 0 && shooter.activeSelf)
+        if (n_rotaLoopTime > 0 && bullet.activeSelf)
         {
-            AnimSystem.Rotate(shooter, shooter.transform.eulerAngles, shooter.transform.eulerAngles + new Vector3(0, 0, 360), n_rotaLoopTime, InteType.Default, RepeatType.Loop, false);
+            AnimSystem.Rotate(bullet, bullet.transform.eulerAngles, bullet.transform.eulerAngles + new Vector3(0, 0, 360), n_rotaLoopTime, InteType.Default, RepeatType.Loop, false);
         }
     }
 

@@ -120,15 +120,15 @@ public class PlayerLevelData {
 	{
 		// Picks the highest unlocked level ID, then uses that ID as a list index, which assumes
 		// entry i holds level i.
-		int end = 0;
+		int topLevelID = 0;
 		for (int i = 0; i < playerlevelMes[mtype].Count; i++) {
 			LevelData temp = playerlevelMes[mtype][i];
-			if(!temp.isLock && temp.levelID >= end)
+			if(!temp.isLock && temp.levelID >= topLevelID)
 			{
-				end = temp.levelID;
+				topLevelID = temp.levelID;
 			}
 		}
-		return playerlevelMes[mtype][end];
+		return playerlevelMes[mtype][topLevelID];
 	}
 	/// <summary>
 	/// 解锁下一关卡，如果能够解锁返回下一关数据，如果不能够解锁返回null
@@ -138,11 +138,11 @@ public class PlayerLevelData {
 	{
 		LevelData topLevelData = GetUnlockTopLevelData(mtype);
 		int nextLevelID = topLevelData.levelID + 1;
-		LevelData curLevelData = GetLevelDataFromLists(playerlevelMes[mtype], nextLevelID);
+		LevelData nextLevelData = GetLevelDataFromLists(playerlevelMes[mtype], nextLevelID);
 		MapModelInfo mmp = LevelMapController.Instance.GetMapLevelData(mtype, nextLevelID);
 		// The next level unlocks only if the top unlocked level is passed and the stars held reach
 		// the map's unlock cost.
-		if (curLevelData != null && mmp != null && nextLevelID < playerlevelMes[mtype].Count &&       
+		if (nextLevelData != null && mmp != null && nextLevelID < playerlevelMes[mtype].Count &&       
 															topLevelData.isPass && GetPlayerHaveStarNumber(mtype) >= mmp.unLockStarNumber) {
 			
 			playerlevelMes[mtype][nextLevelID].isLock = false;
@@ -161,9 +161,9 @@ public class PlayerLevelData {
 	public LevelData UnlockNextLevelUseDiamond(LevelMapType mtype, int diamondNumber) 
 	{
 		int nextLevelID = GetUnlockTopLevelData(mtype).levelID + 1;
-		LevelData curLevelData = GetLevelDataFromLists(playerlevelMes[mtype], nextLevelID);
+		LevelData nextLevelData = GetLevelDataFromLists(playerlevelMes[mtype], nextLevelID);
 		// The diamond count is only compared here; nothing is deducted.
-		if (curLevelData != null && GetUnlockTopLevelData(mtype).isPass && UserData.DiamondNumber >= diamondNumber) {
+		if (nextLevelData != null && GetUnlockTopLevelData(mtype).isPass && UserData.DiamondNumber >= diamondNumber) {
 
 			playerlevelMes[mtype][nextLevelID].isLock = false;
 			playerlevelMes[mtype][nextLevelID].isPass = false;
@@ -210,7 +210,7 @@ public class PlayerLevelData {
 	{
 		// Returns the entries of allList that were not replaced, either because otherDatas had no
 		// match or because the match did not improve on them.
-		List<LevelData> replacedList = new List<LevelData>();
+		List<LevelData> notReplacedList = new List<LevelData>();
 
 		for (int a = 0; a < allList.Count; a++) {
 			bool hadOld = false;
@@ -220,17 +220,17 @@ public class PlayerLevelData {
 					if (CanReplaceLevelData(allList[a], otherDatas[b])) {
 						allList[a] = otherDatas[b];
 					} else {
-						replacedList.Add(allList[a]);
+						notReplacedList.Add(allList[a]);
 					}
 					break;
 				}
 			}
 			if (!hadOld) {
-				replacedList.Add(allList[a]);
+				notReplacedList.Add(allList[a]);
 			}
 		}
 			
-		return replacedList;
+		return notReplacedList;
 	}
 
 	/// <summary>
