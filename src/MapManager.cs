@@ -573,8 +573,7 @@ public class MapManager : MonoBehaviour
                 return getEndlessMap();
             }
         }
-        int length = backUpMapInfoList.Count;
-        int r = UnityEngine.Random.Range(0, length);
+        int r = UnityEngine.Random.Range(0, backUpMapInfoList.Count);
         if(getMapInfo(currentDifficultyLevel, backUpMapInfoList[r].mapID, GameModel.endlessModel) == null)
         {
             currentDifficultyLevel--;

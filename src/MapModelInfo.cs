@@ -310,8 +310,7 @@ public class ScriptValue
 		else if (typeof(List<>).Name == type.Name)
 		{
 			variableValueType = type.Name;//值类型的变化
-			Type[] types = type.GetGenericArguments();//获得对应的值类型
-			Type elementType = types[0];
+			Type elementType = type.GetGenericArguments()[0];//获得对应的值类型
 			System.Reflection.PropertyInfo p = type.GetProperty("Count");//字段
 			int count = (int)p.GetValue(variableValue, null);
             System.Reflection.MethodInfo methodgetItemInfo = type.GetMethod("get_Item",System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);//方法
@@ -413,10 +412,9 @@ public class ScriptValue
 			if (this.classListDataStr.Count > 0)
 			{
 				ScriptData dataTemp = JsonUtility.FromJson<ScriptData>(this.classListDataStr[0]);
-				Type gtype = typeof(List<>);
 				// The list type comes from the first element, so mixed element types only work if
 				// each fits that type.
-				Type t = gtype.MakeGenericType(ScriptData.FindType(dataTemp.ScriptName));
+				Type t = typeof(List<>).MakeGenericType(ScriptData.FindType(dataTemp.ScriptName));
 				retObj = Activator.CreateInstance(t);
 				System.Reflection.MethodInfo m = retObj.GetType().GetMethod("Add", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
 				for (int i = 0; i < this.classListDataStr.Count; i++)
@@ -433,8 +431,7 @@ public class ScriptValue
 			if (this.valueListDataStr.Count > 0)
 			{
 				ScriptValue dataTemp = JsonUtility.FromJson<ScriptValue>(this.valueListDataStr[0]);
-				Type gtype = typeof(List<>);
-				Type t = gtype.MakeGenericType(ScriptData.FindType(dataTemp.variableValueType));
+				Type t = typeof(List<>).MakeGenericType(ScriptData.FindType(dataTemp.variableValueType));
 				retObj = Activator.CreateInstance(t);
 				System.Reflection.MethodInfo m = retObj.GetType().GetMethod("Add", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);//方法
 				for (int i = 0; i < this.valueListDataStr.Count; i++)

@@ -64,8 +64,7 @@ public class MapSettingDataController
 	{
 		string path = PathConfigManager.GetMapSetingJsonFileResourcePath (jsonFileName);
 		// Only the first entry is used; an empty file throws ArgumentOutOfRangeException here.
-		MapSettingData mapData = AssetDataUtils.LoadJsonFileToAssetData<MapSettingData> (path) [0];
-		return mapData;
+		return AssetDataUtils.LoadJsonFileToAssetData<MapSettingData> (path) [0];
 	}
 
 	public void SaveMapSettingData (MapdataType type)

@@ -141,12 +141,11 @@ public class SDKManager : MonoBehaviour
             // duplicate-key exceptions from Add.
             parametersDic.Clear();
 
-            DateTime theTime = DateTime.Now;
 
 
             // Full-width colons are used as time separators, so the timestamp is not a standard
             // parseable time.
-            strYMDT = theTime.ToString("yyyy-MM-dd HH：mm：ss：ffff");
+            strYMDT = DateTime.Now.ToString("yyyy-MM-dd HH：mm：ss：ffff");
 
             if (EventName == "RoleReg")//用户注册
             {

@@ -32,7 +32,7 @@ public class ShareSDKController : MonoBehaviour  {
     void Awake()
     {
         Instance = this;
-        ssdk = this.gameObject.GetComponent<ShareSDK>() as ShareSDK;
+        ssdk = this.gameObject.GetComponent<ShareSDK>();
         // Handlers are assigned with "=", so any handler added earlier is dropped. The share-retry
         // handler that TryShareMessage adds with "+=" removes itself on the next auth result.
         ssdk.authHandler = new ShareSDK.EventHandler(OnAuthResultHandler);

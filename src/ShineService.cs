@@ -8,7 +8,7 @@ public class ShineService : MonoBehaviour
     void Start()
     {
         rectTr = GetComponent<RectTransform>();
-        parentTr = (RectTransform)transform.parent.parent.parent.GetComponent<RectTransform>();
+        parentTr = transform.parent.parent.parent.GetComponent<RectTransform>();
     }
 
     // Update is called once per frame

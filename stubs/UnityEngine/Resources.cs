@@ -248,7 +248,7 @@ namespace UnityEngine.StandIn
             }
             if (v.ValueKind != JsonValueKind.String) return null;
             string path = v.GetString();
-            if (path.StartsWith("res:")) return Resources.Load(path.Substring(4), fieldType == typeof(Object) ? typeof(Object) : fieldType);
+            if (path.StartsWith("res:")) return Resources.Load(path.Substring(4), fieldType);
             Transform t = path.StartsWith("./") ? owner.transform.Find(path.Substring(2)) : path.Length == 0 ? root : root.Find(path);
             if (t == null) { Debug.LogError("Prefab " + root.name + ": no object at " + path); return null; }
             if (fieldType == typeof(GameObject) || fieldType == typeof(Object)) return t.m_GameObject;
