@@ -150,7 +150,7 @@ public class DeathAndResurgenceWindow : UIWindowBase
 
 
         //复活保护
-        SetTimeout.add(2.5f,()=> {
+        SetTimeout.add(Player.c_protectTime,()=> {
             // Resumes the level timer 2.5 seconds after reviving.
             GameLogicManager.instance.PauseLevelTimer(false);
         },true,true);

@@ -413,13 +413,13 @@ public class GameLevelChooseWindow : UIWindowBase
         int allCount = playerlevelMes.Count;
         // Number of full five-level groups. With 23 levels this is 4 full groups plus a remainder
         // group of 3 at index 4.
-        int fullGroupCount = allCount / 5;
+        int fullGroupCount = allCount / ItemHaveLevelCount;
 
         levelTopShowItem_BottomObj.SetActive(true);
         LevelTopShowItem bottomItem = levelTopShowItem_BottomObj.GetComponent<LevelTopShowItem>();
         // The bottom object always holds group 0: the first five levels, or every level when there
         // are fewer than five.
-        bottomItem.Initialize(playerlevelMes.GetRange(0, (fullGroupCount > 0) ? 5 : playerlevelMes.Count));
+        bottomItem.Initialize(playerlevelMes.GetRange(0, (fullGroupCount > 0) ? ItemHaveLevelCount : playerlevelMes.Count));
         // Registers the bottom object once as list entry 0, so group indices line up with list
         // indices on later rebuilds.
         if (levelTopShowItemObjList.Count == 0)
@@ -432,14 +432,14 @@ public class GameLevelChooseWindow : UIWindowBase
         // Starts at 1 because group 0 is the bottom object.
         for (int i = 1; i < fullGroupCount; i++)
         {
-            CreateLevelTopShowItem(i, playerlevelMes.GetRange(i * 5, 5));
+            CreateLevelTopShowItem(i, playerlevelMes.GetRange(i * ItemHaveLevelCount, ItemHaveLevelCount));
         }
 
         // With no full group, the bottom object already holds every level, so no remainder group
         // is needed.
-        if (fullGroupCount > 0 && allCount % 5 > 0)
+        if (fullGroupCount > 0 && allCount % ItemHaveLevelCount > 0)
         {
-            CreateLevelTopShowItem(fullGroupCount, playerlevelMes.GetRange(fullGroupCount * 5, allCount % 5));
+            CreateLevelTopShowItem(fullGroupCount, playerlevelMes.GetRange(fullGroupCount * ItemHaveLevelCount, allCount % ItemHaveLevelCount));
         }
     }
 

@@ -12,7 +12,7 @@ public class SignInNet : NetWorkSendReceiveBase
         // Sign-in message, identified only by its message code.
         Dictionary<string, object> paramDic = new Dictionary<string, object>();
 
-        paramDic.Add("MC", 0x27);
+        paramDic.Add("MC", LoginMessageNet.SignInCode);
         SendMessage(paramDic);
     }
 }

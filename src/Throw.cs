@@ -11,7 +11,7 @@ public class Throw : MonoBehaviour
     /// </summary>
     private static int c_numPathPoint = 20;//显示投掷路径上的线点个数
     private Vector3 c_addAnglesPerClick = new Vector3(0, 0, 10);
-    private float c_playerGravityScale = 60;//玩家重力缩放
+    private float c_playerGravityScale = Player.c_gravityScale;//玩家重力缩放
     private float c_frameSpace = .02f;//默认帧间隔0.02S
     private float c_gravity = 9.81f;//重力9.81
     private float c_fillTimeC = .05f;//玩家触发碰撞器后,会往中心吸,这个是设置吸中心时间的常数

@@ -332,7 +332,7 @@ public class laster : MonoBehaviour {
     //激光头原般旋转
     void HeadRotation()
     {
-        AnimSystem.Rotate(go_head, tran_head.localEulerAngles, tran_head.localEulerAngles + v3_headRotate, .5f, InteType.OutCubic, RepeatType.Once, true);
+        AnimSystem.Rotate(go_head, tran_head.localEulerAngles, tran_head.localEulerAngles + v3_headRotate, n_headRotateTime, InteType.OutCubic, RepeatType.Once, true);
     }
 
     //激光头往出射射线

@@ -76,7 +76,7 @@ public static class InTouchBinding
             return;
         }
         var sb = new StringBuilder();
-        sb.Append("{\"errorCode\":0,\"Datas\":[");
+        sb.Append("{\"errorCode\":" + Ok + ",\"Datas\":[");
         for (int i = 0; i < products.Length; i++)
         {
             var p = products[i];
