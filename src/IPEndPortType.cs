@@ -2,5 +2,5 @@
 /// Which game server endpoint NetworkManager connects to; chosen by the setting "IPEndPortType".
 /// </summary>
 public enum IPEndPortType {
-    LocalHost,      // 127.0.0.1:7777, the game server stand-in on this machine
+    LocalHost,      // 127.0.0.1:7777, the game server on this machine
 }

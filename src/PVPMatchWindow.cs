@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Waits for a versus opponent. The server has no versus match yet, so the start button starts a
-/// versus run at once: the hero races the monster until it catches him.
+/// Start of a versus run: the start button starts it at once, and the hero races the monster
+/// until it catches him.
 /// </summary>
 public class PVPMatchWindow : UIWindowBase
 {

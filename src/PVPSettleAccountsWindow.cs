@@ -18,7 +18,7 @@ public class PVPSettleAccountsWindow : UIWindowBase
         distanceText.text = GameData.MaxDistance + "m";
         scoreText.text = GameData.HighScore.ToString();
 
-        // The server has no versus mode yet: without its result the run only shows its own.
+        // Without a result pushed by the server the run only shows its own.
         resultText.text = string.Empty;
         PVPSettleAccountsRecevieNet net = GALMETOR.NetworkManager.Instance.GetMessageController<PVPSettleAccountsRecevieNet>();
         Dictionary<string, object> data = net != null ? net.settleAccountsData : null;

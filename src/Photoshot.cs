@@ -28,7 +28,7 @@ public class Photoshot : MonoBehaviour {
 
     IEnumerator Capture(Action<string> callBack) {
         yield return new WaitForEndOfFrame();
-        // the screen is text here, so the picture is a blank one of the screen's size
+        // a blank picture of the screen's size
         Texture2D shot = new Texture2D(Screen.width, Screen.height);
         string path = Path.Combine(Application.persistentDataPath, "screenshot.png");
         File.WriteAllBytes(path, shot.EncodeToPNG());

@@ -401,8 +401,8 @@ public class TouchControllUIWindow : UIWindowBase
     }
 
     /// <summary>
-    /// 8000 is the full energy bar while charging and 20 the full mad-run duration. Both are float
-    /// division only if the GameData fields are floats.
+    /// 8000 is the full energy bar while charging and 20 the full mad-run duration; both GameData
+    /// fields are floats.
     /// </summary>
     private void MadRunTipsLogic()
     {

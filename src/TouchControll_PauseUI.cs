@@ -71,7 +71,7 @@ public class TouchControll_PauseUI : MonoBehaviour
         win.normal.SetActive(true);
         win.pause.gameObject.SetActive(false);
 
-        // Resumes the game. Button_pause is the only pause path shown here.
+        // Resumes the game.
         GameLogicManager.instance.GamePlay();
     }
 

@@ -242,7 +242,7 @@ namespace UnityEngine
         public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
     }
 
-    /// <summary>Seeded, so that runs repeat; the host can reseed it.</summary>
+    /// <summary>Seeded, so that runs repeat.</summary>
     public static class Random
     {
         static System.Random rng = new System.Random(1);
