@@ -59,6 +59,8 @@ public class MainMenuTests
         Assert.DoesNotContain("[SmallHintWindow]", s[1]);
         Engine.Init(Game.Root, Path.Combine(g.Save, "inproc"));
         UILangLocalManager.Initialize(SystemLanguage.English);
+        // a window that an earlier test left shown (a hint whose timer a World took away) is not this test's
+        foreach (var w in UIManager.Instance.GetAllShowWindowInCache()) UIManager.Instance.DestroyWindow(w);
         new GameObject("logic").AddComponent<GameLogicManager>().isShowNetworkDialog = true;
         Engine.Advance(2);
         Time.timeScale = 0;
