@@ -223,8 +223,8 @@ public class ShareSDKController : MonoBehaviour  {
         string text = UILangLocalManager.GetText("shareText", GameData.HighScore);
         if (gameModel == GameModel.missionModel)
         {
-            // useTime is in hundredths of a second, e.g. 12345 gives 2 minutes and 3 seconds. The result
-            // text shows whole minutes and whole seconds, and the level number is shown 1-based.
+            // useTime is in hundredths of a second, e.g. 12345 gives 2 minutes and 3 seconds. The
+            // result text shows whole minutes and whole seconds, and the level number is shown 1-based.
             int minutes = GameData.levalResultData.useTime/6000;
             int seconds = (GameData.levalResultData.useTime%6000)/100;
             text = UILangLocalManager.GetText("shareTextLevel", minutes, seconds, GameData.levalResultData.levelID+1);
